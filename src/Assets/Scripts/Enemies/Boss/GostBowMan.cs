@@ -1,0 +1,152 @@
+using UnityEngine;
+using System.Collections;
+using Spine.Unity;
+
+public class GostBowMan : MonoBehaviour {
+
+	public EnemyManager enemyManager;
+	public Transform posShoot;
+	[SpineAnimation]
+	public string sauTanCong;
+	float distanceMax = 5f;
+	float distanceMin = 4f;
+	void Hit(float dmg)
+	{
+		if(enemyManager.health>0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
+		{
+			enemyManager.CaculatorDamage(dmg);
+			this.PostEvent(EventID.show_combo_hit);
+			if(enemyManager.health >0)
+			{
+				if(Random.Range(0,100)<50)
+				{
+					StartCoroutine(takeDamage());
+				}
+			}
+			else
+			{
+				StopAllCoroutines();
+				StartCoroutine(Die());
+			}
+
+		}
+
+	}
+	void HitForce(float dmg)
+	{
+		if(enemyManager.health>0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
+		{
+			enemyManager.CaculatorDamage(dmg);
+			this.PostEvent(EventID.show_combo_hit);
+			if(enemyManager.health >0)
+			{
+				if(Random.Range(0,100)<50)
+				{
+					StartCoroutine(takeDamageForce());
+				}
+			}
+			else
+			{
+				StopAllCoroutines();
+				StartCoroutine(Die());
+			}
+
+		}
+
+	}
+	IEnumerator Die()
+	{
+		
+		enemyManager.hpDisplay.SetActive(false);
+		this.PostEvent(EventID.enemy_dead,gameObject);
+		gameObject.GetComponent<BoxCollider2D>().enabled =false;
+		enemyManager.isDie =true;
+		enemyManager.ske.state.SetAnimation(0,enemyManager.dead,false);
+		yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+		PoolingSystem.instance.RemoveEnemy(gameObject,gameObject.name);
+	}
+	IEnumerator takeDamage()
+	{
+		enemyManager.hpDisplay.SetActive(true);
+		enemyManager.isTransform =true;
+		enemyManager.ske.state.SetAnimation(0,enemyManager.BiTanCong,false);
+		yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+		enemyManager.hpDisplay.SetActive(false);
+		enemyManager.isTransform =false;
+		enemyManager.ske.state.SetAnimation(0,enemyManager.run,true);
+	}
+	IEnumerator takeDamageForce()
+	{
+		enemyManager.hpDisplay.SetActive(true);
+		enemyManager.isTransform =true;
+		enemyManager.ske.state.SetAnimation(0,enemyManager.BiTanCong,false);
+		yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+		enemyManager.hpDisplay.SetActive(false);
+		enemyManager.isTransform =false;
+		enemyManager.ske.state.SetAnimation(0,enemyManager.run,true);
+	}
+	// Update is called once per frame
+	void Update () {
+		if (!GameManager.isStopAll && !enemyManager.isDie)
+		{
+			Vector3 direction = transform.localScale;
+			if (transform.position.x  > MainController.Instance.transform.position.x)
+			{
+				direction.x = 1f;
+			}
+			else if (transform.position.x < MainController.Instance.transform.position.x)
+			{
+				direction.x = -1f;
+			}
+
+			transform.localScale = direction;
+			if(enemyManager.isTransform == false)
+			{
+				if (Distance() > distanceMax) {
+					enemyManager.ske.skeleton.flipX = false;
+					enemyManager.ske.timeScale = 1f;
+					transform.position = Vector3.MoveTowards(transform.position,
+				    new Vector3(MainController.Instance.transform.position.x,transform.position.y,
+					transform.position.z),
+				    enemyManager.minSpeed * Time.deltaTime);
+				}else if (Distance() < distanceMin)
+				{
+					enemyManager.ske.timeScale = 1.8f;
+					enemyManager.ske.skeleton.flipX = true;
+					transform.position = Vector3.MoveTowards(transform.position,
+				    new Vector3(MainController.Instance.transform.position.x + (distanceMax * transform.localScale.x),transform.position.y,
+					transform.position.z),
+				    enemyManager.maxSpeed * Time.deltaTime);
+				}
+				else {
+					StartCoroutine(Attack());
+				}
+			}
+		}
+	}
+	float Distance()
+	{
+		return Vector3.Distance(transform.position,new Vector3(MainController.Instance.transform.position.x,transform.position.y,transform.position.z));
+	}
+	IEnumerator Attack()
+	{
+		enemyManager.ske.timeScale =1f;
+		enemyManager.ske.skeleton.flipX =false;
+		enemyManager.isTransform =true;
+		enemyManager.ske.state.SetAnimation(0,enemyManager.attack,false);
+		yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+		enemyManager.ske.state.SetAnimation(0,sauTanCong,false);
+		GameObject ga = PoolingSystem.instance.SpawnArrow(posShoot.position,"Arrow");
+		ga.GetComponent<Arrow>().dmg = enemyManager.damage;
+		ga.transform.localScale = new Vector3(-1,1,1);
+		Vector3 offset = MainController.Instance.transform.position - posShoot.position;
+		Vector3 direction = offset.normalized;
+		ga.GetComponent<Rigidbody2D>().AddForce(direction * 600); 
+		enemyManager.ske.state.SetAnimation(0,enemyManager.run,true);
+		float[] listRange ={3,4,5};
+		distanceMax =listRange[Random.Range(0,listRange.Length)];
+		distanceMin = distanceMax -1;
+		enemyManager.isTransform =false;
+
+	}
+}

@@ -1,0 +1,159 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using Spine.Unity;
+
+public class PhuThuyDen : MonoBehaviour {
+  public EnemyManager enemyManager;
+  public Transform posShoot;
+  private float timeStart;
+  private float lastTime;
+  private float distanceMax = 6;
+  private float distanceMin = 5.5f;
+  [SpineAnimation] public string sauTanCong;
+
+
+
+  private void OnEnable() {
+    transform.position = new Vector3(transform.position.x, Random.Range(enemyManager.viTri, 0.55f), 0f);
+  }
+
+  void Hit(float dmg) {
+    if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong) {
+      enemyManager.CaculatorDamage(dmg);
+      this.PostEvent(EventID.show_combo_hit);
+      if (enemyManager.health > 0) {
+        if (Random.Range(0, 100) < 30) {
+          StartCoroutine(takeDamage());
+        }
+
+      }
+      else {
+        StopAllCoroutines();
+        StartCoroutine(Die());
+      }
+    }
+  }
+
+  void HitForce(float dmg) {
+    if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong) {
+      enemyManager.CaculatorDamage(dmg);
+      this.PostEvent(EventID.show_combo_hit);
+      if (enemyManager.health > 0) {
+        if (Random.Range(0, 100) < 30) {
+          StartCoroutine(takeDamageForce());
+        }
+
+      }
+      else {
+        StopAllCoroutines();
+        StartCoroutine(Die());
+      }
+    }
+  }
+
+  IEnumerator Die() {
+    enemyManager.hpDisplay.SetActive(false);
+    this.PostEvent(EventID.enemy_dead, gameObject);
+    gameObject.GetComponent<BoxCollider2D>().enabled = false;
+    enemyManager.isDie = true;
+    enemyManager.ske.state.SetAnimation(0, enemyManager.dead, false);
+    yield return new WaitForSeconds(1f);
+    PoolingSystem.instance.RemoveEnemy(gameObject, gameObject.name);
+  }
+
+
+
+
+
+  IEnumerator takeDamage() {
+    enemyManager.hpDisplay.SetActive(true);
+    enemyManager.isTransform = true;
+    enemyManager.ske.state.SetAnimation(0, enemyManager.BiTanCong, false);
+    yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+    enemyManager.hpDisplay.SetActive(false);
+    enemyManager.isTransform = false;
+    enemyManager.ske.state.SetAnimation(0, enemyManager.run, true);
+  }
+
+  IEnumerator takeDamageForce() {
+    enemyManager.hpDisplay.SetActive(true);
+    enemyManager.isTransform = true;
+    enemyManager.ske.state.SetAnimation(0, enemyManager.BiTanCong, false);
+    if (transform.position.x > MainController.Instance.transform.position.x) {
+      for (int i = 0; i < 5f; i++) {
+        gameObject.transform.position += new Vector3(0.1f, 0f, 0f);
+        yield return new WaitForEndOfFrame();
+      }
+    }
+    else {
+      for (int i = 0; i < 5f; i++) {
+        gameObject.transform.position -= new Vector3(0.1f, 0f, 0f);
+        yield return new WaitForEndOfFrame();
+      }
+    }
+    yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+    enemyManager.hpDisplay.SetActive(false);
+    enemyManager.isTransform = false;
+    enemyManager.ske.state.SetAnimation(0, enemyManager.run, true);
+  }
+  // Update is called once per frame
+  void Update() {
+    if (!GameManager.isStopAll) {
+      if (enemyManager.isDie == false) {
+        Vector3 scale = transform.localScale;
+        if (transform.position.x > MainController.Instance.transform.position.x) {
+          scale.x = 1;
+        }
+        else if (transform.position.x < MainController.Instance.transform.position.x) {
+          scale.x = -1;
+        }
+        transform.localScale = scale;
+        if (!enemyManager.isTransform) {
+          if (Distance() > distanceMax) {
+            enemyManager.ske.skeleton.flipX = false;
+            enemyManager.ske.timeScale = 1f;
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(MainController.Instance.transform.position.x, transform.position.y, transform.position.z), enemyManager.minSpeed * Time.deltaTime);
+          }
+          else if (Distance() < distanceMin) {
+            enemyManager.ske.timeScale = 1.8f;
+            enemyManager.ske.skeleton.flipX = true;
+            transform.position = Vector3.MoveTowards(transform.position, new Vector3(MainController.Instance.transform.position.x + distanceMax * transform.localScale.x, transform.position.y, transform.position.z), enemyManager.maxSpeed * Time.deltaTime);
+          }
+          else {
+            timeStart += Time.deltaTime;
+            if (timeStart >= lastTime) {
+              StartCoroutine(Attack());
+            }
+          }
+        }
+      }
+    }
+  }
+
+  float Distance() {
+    return Vector3.Distance(transform.position, MainController.Instance.transform.position);
+  }
+
+  IEnumerator Attack() {
+    enemyManager.ske.timeScale = 1f;
+    enemyManager.ske.skeleton.flipX = false;
+    enemyManager.isTransform = true;
+    enemyManager.ske.state.SetAnimation(0, enemyManager.attack, false);
+    yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+    GameObject ga = PoolingSystem.instance.SpawnArrow(posShoot.position, "BulletPhuThuy");
+    ga.GetComponent<BulletBat>().dmg = enemyManager.damage;
+    ga.transform.localScale = new Vector3(-1f, 1f, 1f);
+    Vector3 offset = MainController.Instance.transform.position - posShoot.position;
+    Vector3 direction = offset.normalized;
+    ga.GetComponent<Rigidbody2D>().AddForce(direction * 60f);
+    enemyManager.ske.state.SetAnimation(0 , sauTanCong, false);
+    yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
+    enemyManager.ske.state.SetAnimation(0, enemyManager.run, true);
+    distanceMax = Random.Range(5f, 7f);
+    distanceMin = distanceMax - 1f;
+    enemyManager.isTransform = false;
+    timeStart = 0;
+    lastTime = Random.Range(1f, 3f);
+  }
+}

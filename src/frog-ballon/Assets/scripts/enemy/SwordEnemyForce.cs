@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class SwordEnemyForce : MonoBehaviour
+{ 
+    public EnemyManager enemyManager;
+
+    void OnTriggerEnter2D(Collider2D collider)
+    {
+        if (collider.tag != "Enemy")
+        {
+            collider.SendMessage("HitForce", enemyManager.damage, SendMessageOptions.DontRequireReceiver);
+        }
+    }
+}
