@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Sfs2X.Entities.Variables;
 using Spine.Unity;
 using UnityEngine;
 using Random = UnityEngine.Random;

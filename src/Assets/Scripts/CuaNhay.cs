@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ObServerDispatcher;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.Rendering;
 
 
 public class CuaNhay : MonoBehaviour

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using ObServerDispatcher;
 using Spine.Unity;
 
 public class PhuThuyDen : MonoBehaviour {

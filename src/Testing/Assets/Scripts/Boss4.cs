@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using ObServerDispatcher;
 using Spine.Unity;
-using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 

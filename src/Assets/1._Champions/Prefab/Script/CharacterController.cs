@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Spine;
 using Spine.Unity;
-using Spine.Unity.Examples;
 using ObServerDispatcher;
 
 public abstract class CharacterController :MonoBehaviour

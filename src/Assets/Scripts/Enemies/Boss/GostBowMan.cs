@@ -1,4 +1,5 @@
 using UnityEngine;
+using ObServerDispatcher;
 using System.Collections;
 using Spine.Unity;
 

@@ -1,4 +1,3 @@
-using DG.Tweening;
 using Spine.Unity;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ObServerDispatcher;
 using Spine.Unity;
-using SimpleJSON;
-using DragonBones;
 using UnityEngine.UI;
 
 public class EnemyManager : MonoBehaviour

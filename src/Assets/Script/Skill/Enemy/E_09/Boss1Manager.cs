@@ -4,8 +4,6 @@ using UnityEngine;
 using ObServerDispatcher;
 using UnityEngine.SceneManagement;
 using Spine.Unity;
-using TMPro;
-using DarkTonic.MasterAudio;
 
 public class Boss1Manager : MonoBehaviour
 {

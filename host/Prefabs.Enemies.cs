@@ -1,0 +1,9 @@
+// Prefabs: Enemies.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static void Enemies()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+// Prefabs: Gameplay.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static void Gameplay()
+	{
+	}
+}

@@ -1,0 +1,9 @@
+// Prefabs: Heroes.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static void Heroes()
+	{
+	}
+}

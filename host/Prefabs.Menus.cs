@@ -1,0 +1,9 @@
+// Prefabs: Menus.
+using UnityEngine;
+
+public static partial class Prefabs
+{
+	static void Menus()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+// The ChooseMission scene.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	public static void ChooseMission()
+	{
+	}
+}

@@ -1,0 +1,10 @@
+// The Tutorial scene.
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+	public static void Tutorial()
+	{
+	}
+}

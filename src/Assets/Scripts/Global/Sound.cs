@@ -1,0 +1,8 @@
+//the sounds that SoundManager plays by name
+public enum Sound
+{
+    button,
+    select,
+    selectMis,
+    mainBg
+}

@@ -1,0 +1,11 @@
+public class helm
+{
+	public string hero;
+	public string itemid;
+	public string itemname;
+	public string itemdesc;
+	public int def;
+	public int defplus;
+	public int hp;
+	public int hpplus;
+}
