@@ -62,11 +62,12 @@ public static class Build
 	}
 
 	// A button run by EffectClickButton: the game's code sets its action.
-	public static GameObject Effect(string name, Transform parent, bool active = true)
+	public static GameObject Effect(string name, Transform parent, string label = null, bool active = true)
 	{
 		GameObject go = Make(name, parent, active);
 		go.AddComponent<Image>();
 		go.AddComponent<EffectClickButton>().speed = new Vector3(0.05f, 0.05f, 0f);
+		if (label != null) Label("Text", go.transform, label);
 		return go;
 	}
 

@@ -21,8 +21,14 @@ public static class Game
 			Scenes.Register();
 			Prefabs.Register();
 		}
-		SceneManager.LoadScene(scene);
+		// The game's data, Manager and SoundManager come with the boot scene, which goes first as in the player.
+		SceneManager.LoadScene("boot");
 		EngineLoop.Step();
+		if (scene != "boot")
+		{
+			SceneManager.LoadScene(scene);
+			EngineLoop.Step();
+		}
 	}
 
 	public static void Quit()

@@ -1,10 +1,12 @@
-// The ChooseChallenge scene.
+// The ChooseChallenge scene: no script of its own; its title and a way back to the hub.
 using UnityEngine;
-using UnityEngine.UI;
 
 public static partial class Scenes
 {
 	public static void ChooseChallenge()
 	{
+		Transform canvas = Build.Make("Canvas").transform;
+		Build.Label("Title", canvas, "CHALLENGE");
+		Build.Button("Back", canvas, () => Manager.Instance.LoadingScene("Upgrade"), "BACK");
 	}
 }

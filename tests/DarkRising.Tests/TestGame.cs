@@ -21,12 +21,7 @@ public static class TestGame
 	{
 		if (newSave) NewSave();
 		EngineLoop.Reset();
-		Game.Start("boot");
-		if (scene != "boot")
-		{
-			Manager.Instance.LoadingScene(scene);
-			EngineLoop.Step();
-		}
+		Game.Start(scene);
 	}
 
 	public static void Restart()

@@ -195,7 +195,7 @@ public class Manager : MonoBehaviour
         }
     }
 
-    //diamond: the cost of the item supports picked in the survival panel; the survival mission costs its energy
+    //diamond: the cost of the item supports picked in the survival panel
     public void PlaySurvival(string map, int diamond)
     {
         Map m = FindMap(map);
@@ -210,12 +210,7 @@ public class Manager : MonoBehaviour
             OpenPopUp("Notification", "Not enough diamond");
             return;
         }
-        if (int.Parse(general["energy"].ToString()) < m.survival.energy)
-        {
-            OpenPopUp("Notification", "Not enough energy\nBuy more or wait Energy recovery\n(1 energy per minute)");
-            return;
-        }
-        Data.SaveGeneral(0, -diamond, -m.survival.energy);
+        Data.SaveGeneral(0, -diamond, 0);
         currentMap = map;
         currentMission = m.survival;
         LoadingScene("survival");
