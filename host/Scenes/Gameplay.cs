@@ -1,10 +1,261 @@
-// The Gameplay scene.
+// The gameplay scene (a campaign mission): the main camera (CameraFollow), the ground, the background layers and the
+// enemy portals, PoolingSystem with its pool containers, the canvas (InfoPlayer, InfoBoss, timer, kill slider, banners,
+// the controls, pause panel, tutorial overlay of mission 1-1), ResultManager with its panels, and GameManager.
+using System.Collections.Generic;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
+	// Projectiles, coin and item: pooled by PoolingSystem.SpawnArrow under their names.
+	static readonly string[] projectiles = { "Arrow", "Axe", "BulletBat", "BulletBoss2", "BulletBoss2Rain", "BulletBoss4", "BulletPhuThuy", "BulletTree", "BulletWarlock", "NocDocRan", "coin", "item" };
+
 	public static void Gameplay()
 	{
+		GameObject camera = Build.Make("Main Camera");
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 0, -10);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<CameraFollow>();
+
+		GameObject ground = Build.Make("Ground");
+		ground.layer = LayerMask.NameToLayer("ground");
+		ground.transform.position = new Vector3(0, -1.5f, 0);
+		ground.AddComponent<BoxCollider2D>().size = new Vector2(60, 1);
+
+		Transform bg = Build.Make("Background").transform;
+		var listBG = new SpriteRenderer[3];
+		for (int i = 0; i < listBG.Length; i++) listBG[i] = Build.Make(i.ToString(), bg).AddComponent<SpriteRenderer>();
+		var sinhQuai = new GameObject[2];
+		for (int i = 0; i < sinhQuai.Length; i++)
+		{
+			sinhQuai[i] = Build.Make("SinhQuai" + (i + 1), bg, false);
+			sinhQuai[i].transform.position = new Vector3(i == 0 ? -12 : 15, 0, 1);
+			Build.Make("Skeleton", sinhQuai[i].transform).AddComponent<SkeletonAnimation>();
+		}
+
+		Transform pool = Build.Make("PoolingSystem").transform;
+		pool.gameObject.AddComponent<PoolingSystem>();
+		var containers = new List<string>(Prefabs.effects);
+		containers.AddRange(projectiles);
+		containers.Add("beeson");
+		foreach (Map map in Manager.Instance.maps)
+			foreach (Mission mission in map.survival != null ? new List<Mission>(map.listMission) { map.survival } : map.listMission)
+				foreach (Wave wave in mission.listWave)
+					foreach (string enemy in wave.listEnemy)
+						if (!containers.Contains(enemy)) containers.Add(enemy);
+		foreach (string name in containers) Build.Make(name, pool);
+
+		Transform canvas = Build.Make("Canvas").transform;
+		GameObject infoPlayer = Build.Make("InfoPlayer", canvas);
+		Build.Make("Icon", infoPlayer.transform).AddComponent<Image>();
+		Build.Make("Hp", infoPlayer.transform).AddComponent<Image>();
+		Build.Label("Name", infoPlayer.transform);
+		Build.Make("Frame", infoPlayer.transform);
+		Transform supports = Build.Make("Items", infoPlayer.transform).transform;
+		for (int i = 0; i < 4; i++) Build.Make("Item" + i, supports).AddComponent<Image>().enabled = false;
+		GameObject infoBoss = Build.Make("InfoBoss", canvas);
+		infoBoss.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, 75);
+		Build.Make("Icon", infoBoss.transform).AddComponent<Image>();
+		Build.Make("Hp", infoBoss.transform).AddComponent<Image>();
+
+		Image shadow = Build.Make("Shadow", canvas).AddComponent<Image>();
+		shadow.color = Color.black;
+		Build.Label("Text", shadow.transform);
+		Text time = Build.Label("Time", canvas);
+		Slider slider = Build.Make("KillSlider", canvas).AddComponent<Slider>();
+		GameObject killAll = Build.Make("KillAllEnemies", canvas, false);
+		killAll.AddComponent<RectTransform>();
+		Build.Label("Text", killAll.transform);
+		Build.Label("Status", killAll.transform).gameObject.SetActive(false);
+		GameObject thongBaoBoss = Build.Label("ThongBaoBoss", canvas, "WARNING! BOSS").gameObject;
+		thongBaoBoss.SetActive(false);
+		GameObject noAction = Build.Make("NoAction", canvas, false);
+		GameObject combo = Build.Label("Combo", canvas).gameObject;
+		combo.SetActive(false);
+		Image blood = Build.Make("Blood", canvas, false).AddComponent<Image>();
+		GameObject itemDrop = Build.Make("ItemDrop", canvas, false);
+		Build.Make("Icon", itemDrop.transform).AddComponent<Image>();
+		Build.Label("Name", itemDrop.transform);
+
+		GameObject manager = Build.Make("GameManager");
+		manager.AddComponent<DateTimeUtils>();
+		GameManager gm = manager.AddComponent<GameManager>();
+		Button star = Build.Button("StarPanel", canvas, gm.BtnStar);
+		RectTransform starPanel = star.gameObject.AddComponent<RectTransform>();
+		starPanel.anchoredPosition = new Vector2(-50, 0);
+		Build.Label("Star1", star.transform, "Complete the mission");
+		Build.Label("Star2", star.transform, "More than 75% HP remain");
+		Build.Label("Star3", star.transform, "Max combo 20");
+		Build.Button("Pause", canvas, gm.PauseGame, "Pause");
+
+		// The controls (UIControll): child 9 shows the support hero's icon; skill buttons: child 0 cooldown, 1 seconds.
+		GameObject ui = Build.Make("UIControll", canvas, false);
+		Build.Make("Left", ui.transform).AddComponent<Joystick>();
+		Build.Make("Right", ui.transform).AddComponent<Joystick>();
+		Build.Button("Attack", ui.transform, () => MainController.Instance.combo(), "Attack");
+		Build.Make("Jump", ui.transform).AddComponent<JumpBtn>();
+		Image[] listUiHero = new Image[3];
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject skill = Build.Make("skill" + (i + 1), ui.transform);
+			listUiHero[i] = skill.AddComponent<Image>();
+			Build.Make("Cooldown", skill.transform, false).AddComponent<Image>();
+			Build.Label("Time", skill.transform).gameObject.SetActive(false);
+		}
+		listUiHero[0].gameObject.AddComponent<SkillFirstBtn>().time = 5;
+		listUiHero[1].gameObject.AddComponent<SkillSecondBtn>().time = 8;
+		listUiHero[2].gameObject.AddComponent<SkillThirdBtn>().time = 12;
+		GameObject lock2 = Build.Label("LockSkill2", ui.transform, "Level 5").gameObject;
+		GameObject lock3 = Build.Label("LockSkill3", ui.transform, "Level 10").gameObject;
+		GameObject support = Build.Make("Support", ui.transform);
+		support.AddComponent<Image>();
+		support.AddComponent<HeroSupportBtn>().time = 30;
+		Build.Make("Cooldown", support.transform, false).AddComponent<Image>();
+		Build.Label("Time", support.transform).gameObject.SetActive(false);
+
+		GameObject pause = Build.Make("PausePanel", canvas, false);
+		Transform board = Build.Make("Board", pause.transform).transform;
+		board.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, 600);
+		Build.Label("Title", board, "PAUSE");
+		Build.Button("Resume", board, gm.ResumeGame, "Resume");
+		Build.Button("Restart", board, gm.Restartgame, "Restart");
+		Build.Button("Home", board, gm.Home, "Home");
+
+		GameObject tutorialPanel = Build.Make("Tutorial", canvas, false);
+		Tutorial tutorial = tutorialPanel.AddComponent<Tutorial>();
+		string[] steps = { "move", "atk", "jump", "skill", "sp", "time" };
+		string[] texts = { "Move with the arrows", "Tap Attack to hit, again for a combo", "Tap Jump, twice for a double jump",
+			"Use your skills", "Call your support hero", "Kill every wave before the time runs out" };
+		UnityEngine.Events.UnityAction[] next = { tutorial.Move, tutorial.Attack, tutorial.Jump, tutorial.Skill, tutorial.Support, tutorial.TimeLimit };
+		for (int i = 0; i < steps.Length; i++)
+		{
+			GameObject step = Build.Label(steps[i], tutorialPanel.transform, texts[i]).gameObject;
+			Build.Button("OK", step.transform, next[i], "OK");
+			step.SetActive(i == 0);
+			Build.Field(tutorial, steps[i], step);
+		}
+
+		ResultManager result = ResultPanels(canvas, gm);
+
+		gm.pausepanel = pause;
+		gm.uiControll = ui;
+		gm.noAction = noAction;
+		gm.thongBaoBoss = thongBaoBoss;
+		gm.sliderEnemyKiller = slider;
+		gm.timeCountDown = time;
+		gm.starPanel = starPanel;
+		gm.sinhQuai = sinhQuai;
+		gm.listBG = listBG;
+		gm.shadow = shadow;
+		gm.infoBoss = infoBoss;
+		gm.infoPlayer = infoPlayer;
+		gm.resulManager = result;
+		gm.listUiHero = listUiHero;
+		gm.panelItemDrop = itemDrop;
+		Build.Field(gm, "lockSkill2", lock2);
+		Build.Field(gm, "lockSkill3", lock3);
+		Build.Field(gm, "bloodEffect", blood);
+		Build.Field(gm, "killAllEnemies", killAll);
+		Build.Field(gm, "comboHitText", combo);
+		Build.Field(gm, "tutorialPanel", tutorialPanel);
+
+		// ---- enemies (issue 7): the poison drops (NuocDoc) and the projectiles end on the ground, known by its tag ----
+		ground.tag = "ground";
+	}
+
+	// ResultManager's panels: stage clear, game over (extra bonus), revive, time over and rate.
+	static ResultManager ResultPanels(Transform canvas, GameManager gm)
+	{
+		GameObject go = Build.Make("Result", canvas);
+		ResultManager r = go.AddComponent<ResultManager>();
+
+		GameObject clear = Panel("StageClear", go.transform);
+		Build.Make("Title", clear.transform).AddComponent<SkeletonGraphic>();
+		Transform stars = Build.Make("Stars", clear.transform, false).transform;
+		string[] conditions = { "Complete the mission", "More than 75% HP remain", "Max combo 20" };
+		for (int i = 0; i < 3; i++)
+		{
+			Transform s = Build.Make("Star" + (i + 1), stars, false).transform;
+			Build.Make("Effect", s, false);
+			Text condition = Build.Label("Condition", s, conditions[i]);
+			condition.gameObject.SetActive(false);
+			Build.Make("Icon", condition.transform).AddComponent<Image>();
+		}
+		Transform info = Build.Make("Info", clear.transform, false).transform;
+		Build.Label("Time", info);
+		Build.Label("Exp", info);
+		GameObject gold = Build.Label("Gold", info).gameObject;
+		Transform level = Build.Make("Level", info).transform;
+		Build.Make("Bar", level).AddComponent<Image>();
+		Build.Label("Text", level);
+		Transform items = Build.Make("Items", info, false).transform;
+		var listItemCollect = new GameObject[5];
+		for (int i = 0; i < listItemCollect.Length; i++)
+		{
+			listItemCollect[i] = Build.Make("Item" + (i + 1), items, false);
+			Build.Make("Frame", listItemCollect[i].transform);
+			Build.Make("Icon", listItemCollect[i].transform).AddComponent<Image>();
+			Build.Label("Name", listItemCollect[i].transform);
+		}
+		Transform buttons = Build.Make("Buttons", clear.transform, false).transform;
+		Build.Button("Home", buttons, gm.Home, "Home");
+		Build.Button("Restart", buttons, gm.Restartgame, "Restart");
+		Build.Button("Next", buttons, gm.Next, "Next");
+		Transform extra = Build.Make("Extra", clear.transform).transform;
+		GameObject watchAd = Build.Button("WatchAd", extra, r.ForMoreItem, "Watch a video for more").gameObject;
+		watchAd.SetActive(false);
+
+		GameObject over = Panel("ExtraBonus", go.transform);
+		Build.Label("Title", over.transform, "GAME OVER").gameObject.SetActive(false);
+		Transform overButtons = Build.Make("Buttons", over.transform, false).transform;
+		Build.Button("MainMenu", overButtons, r.GAMEOVER_MAINMENU, "Main menu");
+		Build.Button("Restart", overButtons, gm.Restartgame, "Restart");
+		Build.Button("Gold", overButtons, r.ExtraGold, "Video: extra gold");
+		Build.Button("Diamond", overButtons, r.ExtraDiamond, "Video: extra diamond");
+		Build.Button("Energy", overButtons, r.ExtraEnergy, "Video: extra energy");
+
+		GameObject revive = Panel("Resurrection", go.transform);
+		Transform dialog = Build.Label("Dialog", revive.transform, "Revive?").transform;
+		dialog.gameObject.SetActive(false);
+		Build.Button("Video", dialog, r.ResurrectionOK, "Watch a video");
+		Build.Button("Diamond", dialog, r.ResurrectionDiamond, "5 diamonds");
+		Build.Button("Close", dialog, r.ResurrectionEXIT, "No");
+		Build.Button("Home", dialog, r.ResurrectionExit, "Home");
+		Transform confirm = Build.Label("Confirm", revive.transform, "Back to the main menu?").transform;
+		confirm.gameObject.SetActive(false);
+		Build.Button("Yes", confirm, r.ResurrectionYes, "Yes");
+		Build.Button("No", confirm, r.ResurrectionNo, "No");
+
+		GameObject timeOver = Build.Label("TimeOver", go.transform, "TIME OVER! +30 s for 5 diamonds?").gameObject;
+		timeOver.SetActive(false);
+		Build.Button("Yes", timeOver.transform, gm.TimeOverYes, "Yes");
+		Build.Button("No", timeOver.transform, r.GAMEOVER_MAINMENU, "No");
+
+		GameObject rate = Build.Label("RateNow", go.transform, "Do you like the game? Rate it!").gameObject;
+		rate.SetActive(false);
+		Build.Button("Yes", rate.transform, r.RateYes, "Rate now");
+		Build.Button("No", rate.transform, r.RateNo, "Later");
+
+		r.panelStageClear = clear;
+		r.panelExtraBonus = over;
+		r.panelResurrection = revive;
+		r.panelTimeOver = timeOver;
+		r.panelRateNow = rate;
+		Build.Field(r, "goldReward", gold);
+		Build.Field(r, "watchAdBtn", watchAd);
+		Build.Field(r, "listItemCollect", listItemCollect);
+		Build.Field(r, "starOn", Resources.Load<Sprite>("Syvaza/Gameplay/starOn"));
+		Build.Field(r, "starOff", Resources.Load<Sprite>("Syvaza/Gameplay/starOff"));
+		return r;
+	}
+
+	// A result panel: hidden, its Image fading in from clear.
+	static GameObject Panel(string name, Transform parent)
+	{
+		GameObject panel = Build.Make(name, parent, false);
+		panel.AddComponent<Image>().color = Color.clear;
+		return panel;
 	}
 }

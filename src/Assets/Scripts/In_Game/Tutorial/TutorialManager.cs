@@ -65,6 +65,8 @@ public class TutorialManager : MonoBehaviour
         this.RegisterListener(EventID.action, (sender, param) => CallBack_Action());
         this.RegisterListener(EventID.blodd_effect, (sender, param) => CallBack_BloodEffect());
         this.RegisterListener(EventID.hide_blood_eff, (sender, param) => CallBack_HideBloodEffect());
+        this.RegisterListener(EventID.result_victory, (sender, param) => CallBack_ResultVictory());
+        this.RegisterListener(EventID.result_lose, (sender, param) => CallBack_ResultLose());
 
 
     }

@@ -1,0 +1,145 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Survival mode (from the hub's survival panel) and the tutorial level.
+public class SurvivalTests
+{
+	const string Cards = "Canvas/Result/StageClear/Cards/";
+
+	static int General(string key) => int.Parse(Data.GetGeneral()[key].ToString());
+	static string Text(string path) => Game.Find(path).GetComponent<Text>().text;
+	static string Popup() => Text("Manager/PopUp/Message");
+	static bool Shown(string path) => Game.Find(path) != null && Game.Find(path).activeInHierarchy;
+
+	// A new player's jord in the hub, its survival panel open.
+	static void Hub()
+	{
+		TestGame.Start("ChooseHero");
+		TestGame.Do("tap Canvas/ButtonNext", "wait 0.5", "tap Canvas/PanelChooseHero/Box/Yes", "wait 0.5", "tap Panel/Menu/Survival", "wait 2");
+	}
+
+	// Each wave, once all its enemies are out, struck down as the hero's weapon does.
+	static void Fight(List<GameObject> enemies, System.Func<bool> spawned, System.Func<bool> over)
+	{
+		for (int i = 0; i < 120 && !over(); i++)
+		{
+			TestGame.Do("wait 1");
+			if (enemies.Count == 0 || !spawned()) continue;
+			TestGame.Do("wait 1");
+			foreach (GameObject e in enemies.ToArray()) e.SendMessage("Hit", 100000f);
+		}
+	}
+
+	static void FightSurvival()
+	{
+		SurvivalManager s = SurvivalManager.instance;
+		Fight(s.listEnemy, () => s.countSpawn == s.mission.listWave[s.wave].listEnemy.Count, () => s.wave >= s.mission.listWave.Count);
+	}
+
+	[Fact]
+	public void Survival_FromTheHub_WavesAreFoughtAndThePickedCardGivesTheChosenReward()
+	{
+		Hub();
+		TestGame.Do("tap Panel/Survival/Maps/1", "tap Panel/Survival/Play");
+		Assert.Equal("<size=36>Please select reward</size>", Popup());
+		TestGame.Do("tap Manager/PopUp/Close", "tap Panel/Survival/Buff/Items/hp", "tap Panel/Survival/Reward/Gold", "tap Panel/Survival/Play", "wait 3");
+		Assert.Equal("survival", SceneManager.GetActiveScene().name);
+		Assert.Equal(47, General("diamond"));
+		Assert.Contains("Canvas/InfoPlayer/Items/Item0: [Torvania/icon/itemsupport/hp]", TestGame.Do("show"));
+
+		FightSurvival();
+		TestGame.Do("wait 4");
+		Assert.Contains(Cards + "2: [Syvaza/Gameplay/card1]", TestGame.Do("show"));
+		int gold = General("gold");
+		TestGame.Do("tap " + Cards + "2", "wait 1");
+		int reward = int.Parse(Text(Cards + "2/Reward/Value"));
+		Assert.Contains(reward, new[] { 1000, 2000, 3000, 4000 });
+		Assert.Equal(gold + reward, General("gold"));
+
+		TestGame.Do("wait 7", "tap Canvas/Result/StageClear/Buttons/Home", "wait 0.2");
+		Assert.Equal("Upgrade", SceneManager.GetActiveScene().name);
+		TestGame.NoErrors();
+	}
+
+	[Fact]
+	public void Survival_RewardByType_GoldByHeroLevelOrAWeaponOrArmorOfTheHero()
+	{
+		Hub();
+		TestGame.Do("tap Panel/Survival/Maps/1", "tap Panel/Survival/Reward/Gold", "tap Panel/Survival/Play", "wait 0.2");
+		Data.heroSelected.level = 3;
+		int gold = General("gold");
+		TestGame.Do("tap " + Cards + "3", "wait 3");
+		int reward = int.Parse(Text(Cards + "3/Reward/Value"));
+		Assert.Contains(reward, new[] { 3000, 6000, 9000, 12000 });
+		Assert.Equal(gold + reward, General("gold"));
+
+		foreach (string[] type in new[] { new[] { "Weapon", "weapon", "axe2", "axe3" }, new[] { "Armor", "armor", "shield1", "shield2" } })
+		{
+			Manager.Instance.reward = type[0];
+			Manager.Instance.LoadingScene("survival");
+			int items = Data.GetWarehouse().Count;
+			TestGame.Do("tap " + Cards + "1", "wait 3");
+			Dictionary<string, object> taken = Data.GetWarehouse()[items];
+			Assert.Equal(items + 1, Data.GetWarehouse().Count);
+			Assert.Equal(type[1], taken["type"]);
+			Assert.Contains(taken["itemid"].ToString(), new[] { type[2], type[3] });
+			Assert.Equal("Torvania/item/" + type[1] + "/" + taken["itemid"], Game.Find(Cards + "1/Reward").GetComponent<Image>().sprite.name);
+		}
+		Assert.Equal(gold + reward, General("gold"));
+		TestGame.NoErrors();
+	}
+
+	[Fact]
+	public void Survival_HeroDeathGivesGameOver_RestartCosts10EnergyOrIsRefused()
+	{
+		Hub();
+		TestGame.Do("tap Panel/Survival/Maps/1", "tap Panel/Survival/Reward/Armor", "tap Panel/Survival/Play", "wait 3",
+			"tap Canvas/Pause", "wait 0.5");
+		Assert.Equal(0f, Time.timeScale);
+		TestGame.Do("tap Canvas/PausePanel/Board/Resume", "wait 0.5");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.False(Shown("Canvas/PausePanel"));
+
+		MainController.Instance.SendMessage("Hit", 100000);
+		TestGame.Do("wait 4");
+		Assert.Contains("Canvas/Result/GameOver: \"GAME OVER\"", TestGame.Do("show"));
+		Data.SaveGeneral(0, 0, 9 - General("energy"));
+		TestGame.Do("tap Canvas/Result/GameOver/Restart", "wait 0.2");
+		Assert.StartsWith("Not enough energy", Popup());
+		Assert.True(Shown("Canvas/Result/GameOver"));
+
+		Data.SaveGeneral(0, 0, 1);
+		TestGame.Do("tap Manager/PopUp/Close", "tap Canvas/Result/GameOver/Restart", "wait 0.2");
+		Assert.Equal(0, General("energy"));
+		Assert.False(Shown("Canvas/Result/GameOver"));
+		Assert.False(MainController.Instance.isDie);
+		TestGame.NoErrors();
+	}
+
+	[Fact]
+	public void Tutorial_FromTheHostArgument_SpawnsJordRunsItsStepsAndWaves()
+	{
+		TestGame.NewSave();
+		EngineLoop.Reset();
+		Game.Start("tutorial");
+		TestGame.Do("wait 3");
+		Assert.Equal("tutorial", SceneManager.GetActiveScene().name);
+		Assert.Equal("Jord", Text("Canvas/InfoPlayer/Name"));
+		foreach (string step in new[] { "move", "atk", "jump", "skill", "sp", "time" })
+		{
+			Assert.Contains("Canvas/UIControll/Tutorial/" + step + ": ", TestGame.Do("show"));
+			TestGame.Do("tap Canvas/UIControll/Tutorial/" + step + "/OK");
+		}
+		Assert.False(Shown("Canvas/UIControll/Tutorial"));
+
+		TutorialManager t = TutorialManager.instance;
+		Assert.Equal("skeleton", t.listEnemy[0].name);
+		Fight(t.listEnemy, () => t.countSpawn == t.mission.listWave[t.wave].listEnemy.Count, () => t.wave >= t.mission.listWave.Count);
+		TestGame.Do("wait 1");
+		Assert.False(Shown("Canvas/UIControll"));
+		TestGame.NoErrors();
+	}
+}
