@@ -61,6 +61,8 @@ public static class Game
 	public static void Press(string how, GameObject go)
 	{
 		var data = new PointerEventData();
+		Covered covered = Get<Covered>(go);
+		if (covered != null && covered.by.activeInHierarchy) return;
 		if (how == "tap")
 		{
 			Button button = go.GetComponents<Button>().Length > 0 ? go.GetComponent<Button>() : null;
@@ -126,4 +128,10 @@ public static class Game
 			if (c.gameObject.activeSelf) Show(c, path + "/" + c.name, sb);
 		}
 	}
+}
+
+// Host-side: the press on this object goes to an overlay drawn over it while that one shows (a lock on a skill button).
+public class Covered : MonoBehaviour
+{
+	public GameObject by;
 }

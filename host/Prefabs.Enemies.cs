@@ -1,6 +1,6 @@
 // Prefabs: the enemies and bosses (Syvaza/Gameplay/Enemy/<name>, the names of the maps' waves: each with EnemyManager,
 // its scripts, skeleton (child 0), collider, hp bar and the hitboxes of its attacks), the projectiles they fire
-// (Syvaza/Gameplay/<name>) and the bomb of the kamikaze (Effect/Dead1 with Boom).
+// (Syvaza/Gameplay/<name>); the bomb of the kamikaze (Effect/Dead1 with Boom) is in Prefabs.Gameplay.cs.
 using System;
 using Spine.Unity;
 using UnityEngine;
@@ -183,7 +183,6 @@ public static partial class Prefabs
 			Box(spike, 1.5f, 2, true);
 			spike.AddComponent<BulletTree>();
 		});
-		Resources.RegisterPrefab("Syvaza/Gameplay/Effect/Dead1", root => { Box(root, 3, 2, true); root.AddComponent<Boom>(); });
 	}
 
 	// An enemy: tagged Enemy, its skeleton (child 0), trigger box, hp bar (child Hp with its bar) and EnemyManager.

@@ -6,17 +6,20 @@ using UnityEngine.UI;
 
 public static partial class Prefabs
 {
-	// The effects spawned by PoolingSystem; the first four show a number (child 0 / child 0 Text).
+	// The effects spawned by PoolingSystem; the first four show a number (child 0 / child 0 Text); Dead1 is also the
+	// kamikaze's bomb (Boom hurts the hero in its trigger box); the support hero comes and goes in a trailing splash.
 	public static readonly string[] effects = { "hpEnemy", "hpPlayer", "critDam", "CoinEffect", "invulnerable", "Blood", "Dead1", "HeroSupport", "EffectHoiSinh" };
 
 	static void Gameplay()
 	{
 		for (int i = 0; i < effects.Length; i++)
 		{
-			bool number = i < 4;
+			int n = i;
 			Resources.RegisterPrefab("Syvaza/Gameplay/Effect/" + effects[i], root =>
 			{
-				if (number) Build.Label("Text", Build.Make("Canvas", root.transform).transform);
+				if (n < 4) Build.Label("Text", Build.Make("Canvas", root.transform).transform);
+				if (effects[n] == "Dead1") { Box(root, 3, 2, true); root.AddComponent<Boom>(); }
+				if (effects[n] == "HeroSupport") { root.AddComponent<TrailRenderer>(); root.AddComponent<TrailSplash>(); }
 			});
 		}
 		Resources.RegisterPrefab("Syvaza/Gameplay/coin", root =>

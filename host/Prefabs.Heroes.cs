@@ -1,5 +1,5 @@
-// Prefabs: the four heroes (Syvaza/Gameplay/Player/<id>: MainController, its skeleton, foot and Sword hitbox) and the
-// support heroes (Syvaza/Gameplay/HeroSup/<id>: SupportHero, its skeleton and Sword hitbox).
+// Prefabs: the four heroes (Syvaza/Gameplay/Player/<id>: MainController, its body, skeleton, foot and Sword hitbox) and
+// the support heroes (Syvaza/Gameplay/HeroSup/<id>: SupportHero, its skeleton and Sword hitbox).
 using System;
 using Spine;
 using Spine.Unity;
@@ -16,27 +16,33 @@ public static partial class Prefabs
 		for (int i = 0; i < heroIds.Length; i++)
 		{
 			int h = i;
-			Resources.RegisterPrefab("Syvaza/Gameplay/Player/" + heroIds[h], root => Hero(root, heroNames[h], heroSpeeds[h]));
+			Resources.RegisterPrefab("Syvaza/Gameplay/Player/" + heroIds[h], root => Hero(root, h));
 			Resources.RegisterPrefab("Syvaza/Gameplay/HeroSup/" + heroIds[h], SupportHero);
 		}
 	}
 
-	static void Hero(GameObject root, string name, float speed)
+	// The hero: its body (Rigidbody2D moved by HeroBody; a jump of 600 pushes it up at 12 units/s and it weighs three
+	// times the ground's gravity: jumps of about 2.4 units), skeleton, foot on the ground, MainController with its
+	// animations, and its weapon's hitbox.
+	static void Hero(GameObject root, int h)
 	{
 		root.tag = "Player";
 		root.AddComponent<BoxCollider2D>().size = new Vector2(1, 2);
 		Rigidbody2D rig = root.AddComponent<Rigidbody2D>();
+		rig.gravityScale = 3;
 		SkeletonAnimation skeleton = Build.Make("Skeleton", root.transform).AddComponent<SkeletonAnimation>();
 		skeleton.AnimationName = "idle";
 		GameObject foot = Build.Make("Foot", root.transform);
 		foot.transform.localPosition = new Vector3(0, -1, 0);
 
 		MainController c = root.AddComponent<MainController>();
+		root.AddComponent<HeroBody>().foot = foot.transform;
 		c.skeleton = skeleton;
 		c.rig = rig;
 		c.foot = foot;
-		c.namePlayer = name;
-		Build.Field(c, "moveSpeed", speed);
+		c.namePlayer = heroNames[h];
+		c.jumPower = 600;
+		Build.Field(c, "moveSpeed", heroSpeeds[h]);
 		c.minX = -14;
 		c.maxX = 13;
 		c.timeAtk3 = 0.3f;
@@ -95,5 +101,39 @@ public class SpineHitbox : MonoBehaviour
 		float facing = skeleton.skeleton.FlipX ? -reach : reach;
 		for (Transform t = transform; t != null; t = t.parent) if (t.localScale.x < 0) facing = -facing;
 		box.offset = new Vector2(facing, 0);
+	}
+}
+
+// Stand-in for the 2D physics engine's motion of a hero's body (the stand-in engine has no forces, no gravity, no
+// collisions). As Flight does for thrown bodies: a force added to its Rigidbody2D (the stand-in's AddForce adds it to the
+// velocity; a velocity set in the same step counts with it) pushes for one physics step, force x 0.02 s / mass
+// (ForceMode2D.Force). Unless kinematic, the body falls with its gravityScale, lands on the ground collider under its
+// foot, and the ground's friction (0.4) stops its sliding there.
+public class HeroBody : MonoBehaviour
+{
+	public Transform foot;
+	Rigidbody2D body;
+	Vector2 velocity;
+
+	void Awake()
+	{
+		body = GetComponent<Rigidbody2D>();
+	}
+
+	void FixedUpdate()
+	{
+		float dt = Time.fixedDeltaTime, g = 9.81f * body.gravityScale;
+		velocity = body.isKinematic ? Vector2.zero : velocity + (body.velocity - velocity) * dt / body.mass - new Vector2(0, g * dt);
+		float dy = velocity.y * dt;
+		Vector3 f = foot.position;
+		BoxCollider2D ground = body.isKinematic || velocity.y > 0 ? null
+			: Physics2D.OverlapCircle(new Vector2(f.x, f.y + dy), 0, 1 << LayerMask.NameToLayer("ground")) as BoxCollider2D;
+		if (ground != null)
+		{
+			dy = ground.transform.position.y + ground.offset.y + ground.size.y * Math.Abs(ground.transform.localScale.y) / 2 - f.y;
+			velocity = new Vector2(Mathf.MoveTowards(velocity.x, 0, 0.4f * g * dt), 0);
+		}
+		if (!body.isKinematic) transform.position += new Vector3(velocity.x * dt, dy, 0);
+		body.velocity = velocity;
 	}
 }

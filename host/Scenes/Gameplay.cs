@@ -1,9 +1,11 @@
-// The gameplay scene (a campaign mission): the main camera (CameraFollow), the ground, the background layers and the
-// enemy portals, PoolingSystem with its pool containers, the canvas (InfoPlayer, InfoBoss, timer, kill slider, banners,
-// the controls, pause panel, tutorial overlay of mission 1-1), ResultManager with its panels, and GameManager.
+// The gameplay scene (a campaign mission): the level (see Level below: camera, ground, background, pool, hud and
+// controls) with GameManager, the timer, kill slider and banners, the star and pause panels, the skill locks and the
+// support button, the tutorial overlay of mission 1-1, and ResultManager with its panels.
 using System.Collections.Generic;
 using Spine.Unity;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
@@ -13,14 +15,57 @@ public static partial class Scenes
 
 	public static void Gameplay()
 	{
+		GameManager gm = Level<GameManager>(out Transform canvas);
+		gm.gameObject.AddComponent<DateTimeUtils>();
+		GameObject ui = gm.uiControll;
+		Text time = Build.Label("Time", canvas);
+		Slider slider = Build.Make("KillSlider", canvas).AddComponent<Slider>();
+		GameObject killAll = Build.Make("KillAllEnemies", canvas, false);
+		killAll.AddComponent<RectTransform>();
+		Build.Label("Text", killAll.transform);
+		Build.Label("Status", killAll.transform).gameObject.SetActive(false);
+		GameObject itemDrop = Build.Make("ItemDrop", canvas, false);
+		Build.Make("Icon", itemDrop.transform).AddComponent<Image>();
+		Build.Label("Name", itemDrop.transform);
+		gm.starPanel = StarAndPause(canvas, gm.BtnStar, gm.PauseGame);
+		string[] stars = { "Complete the mission", "More than 75% HP remain", "Max combo 20" };
+		for (int i = 0; i < 3; i++) Build.Label("Star" + (i + 1), gm.starPanel.transform, stars[i]);
+
+		// UIControll child 9 shows the support hero's icon.
+		GameObject lock2 = Build.Label("LockSkill2", ui.transform, "Level 5").gameObject;
+		GameObject lock3 = Build.Label("LockSkill3", ui.transform, "Level 10").gameObject;
+		GameObject support = Build.Make("Support", ui.transform);
+		support.AddComponent<Image>();
+		support.AddComponent<HeroSupportBtn>().time = 30;
+		Build.Make("Cooldown", support.transform, false).AddComponent<Image>();
+		Build.Label("Time", support.transform).gameObject.SetActive(false);
+
+		gm.pausepanel = PausePanel(canvas, gm.ResumeGame, gm.Restartgame, gm.Home);
+		GameObject tutorialPanel = TutorialSteps(canvas);
+		gm.resulManager = ResultPanels(canvas, gm);
+		gm.sliderEnemyKiller = slider;
+		gm.timeCountDown = time;
+		gm.panelItemDrop = itemDrop;
+		gm.listUiHero[1].gameObject.AddComponent<Covered>().by = lock2;
+		gm.listUiHero[2].gameObject.AddComponent<Covered>().by = lock3;
+		Build.Fields(gm, "lockSkill2", lock2, "lockSkill3", lock3, "killAllEnemies", killAll, "tutorialPanel", tutorialPanel);
+	}
+
+	// The level's parts that GameManager, SurvivalManager and TutorialManager look up alike: the main camera (CameraFollow),
+	// the ground (layer and tag "ground": the hero stands on it, poison drops and missed projectiles end on it), the
+	// background layers and the enemy portals, PoolingSystem with its pool containers, and the canvas (InfoPlayer, found
+	// by MainController, InfoBoss, the shadow, the banners and the controls, shown once the hero has walked in). Then the
+	// manager T (an object named after it), its fields set to them (listUiHero and comboHitText where it has them).
+	static T Level<T>(out Transform canvas) where T : MonoBehaviour
+	{
 		GameObject camera = Build.Make("Main Camera");
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 0, -10);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<CameraFollow>();
-
 		GameObject ground = Build.Make("Ground");
 		ground.layer = LayerMask.NameToLayer("ground");
+		ground.tag = "ground";
 		ground.transform.position = new Vector3(0, -1.5f, 0);
 		ground.AddComponent<BoxCollider2D>().size = new Vector2(60, 1);
 
@@ -43,11 +88,10 @@ public static partial class Scenes
 		foreach (Map map in Manager.Instance.maps)
 			foreach (Mission mission in map.survival != null ? new List<Mission>(map.listMission) { map.survival } : map.listMission)
 				foreach (Wave wave in mission.listWave)
-					foreach (string enemy in wave.listEnemy)
-						if (!containers.Contains(enemy)) containers.Add(enemy);
+					containers.AddRange(wave.listEnemy.FindAll(e => !containers.Contains(e)));
 		foreach (string name in containers) Build.Make(name, pool);
 
-		Transform canvas = Build.Make("Canvas").transform;
+		canvas = Build.Make("Canvas").transform;
 		GameObject infoPlayer = Build.Make("InfoPlayer", canvas);
 		Build.Make("Icon", infoPlayer.transform).AddComponent<Image>();
 		Build.Make("Hp", infoPlayer.transform).AddComponent<Image>();
@@ -59,42 +103,24 @@ public static partial class Scenes
 		infoBoss.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, 75);
 		Build.Make("Icon", infoBoss.transform).AddComponent<Image>();
 		Build.Make("Hp", infoBoss.transform).AddComponent<Image>();
-
 		Image shadow = Build.Make("Shadow", canvas).AddComponent<Image>();
 		shadow.color = Color.black;
 		Build.Label("Text", shadow.transform);
-		Text time = Build.Label("Time", canvas);
-		Slider slider = Build.Make("KillSlider", canvas).AddComponent<Slider>();
-		GameObject killAll = Build.Make("KillAllEnemies", canvas, false);
-		killAll.AddComponent<RectTransform>();
-		Build.Label("Text", killAll.transform);
-		Build.Label("Status", killAll.transform).gameObject.SetActive(false);
 		GameObject thongBaoBoss = Build.Label("ThongBaoBoss", canvas, "WARNING! BOSS").gameObject;
 		thongBaoBoss.SetActive(false);
 		GameObject noAction = Build.Make("NoAction", canvas, false);
 		GameObject combo = Build.Label("Combo", canvas).gameObject;
 		combo.SetActive(false);
 		Image blood = Build.Make("Blood", canvas, false).AddComponent<Image>();
-		GameObject itemDrop = Build.Make("ItemDrop", canvas, false);
-		Build.Make("Icon", itemDrop.transform).AddComponent<Image>();
-		Build.Label("Name", itemDrop.transform);
 
-		GameObject manager = Build.Make("GameManager");
-		manager.AddComponent<DateTimeUtils>();
-		GameManager gm = manager.AddComponent<GameManager>();
-		Button star = Build.Button("StarPanel", canvas, gm.BtnStar);
-		RectTransform starPanel = star.gameObject.AddComponent<RectTransform>();
-		starPanel.anchoredPosition = new Vector2(-50, 0);
-		Build.Label("Star1", star.transform, "Complete the mission");
-		Build.Label("Star2", star.transform, "More than 75% HP remain");
-		Build.Label("Star3", star.transform, "Max combo 20");
-		Build.Button("Pause", canvas, gm.PauseGame, "Pause");
-
-		// The controls (UIControll): child 9 shows the support hero's icon; skill buttons: child 0 cooldown, 1 seconds.
+		// The controls: the joystick's arrows, attack (a tap: the combo handler, left to the inspector; held down: the hold
+		// attacks), jump, and the skill buttons (child 0 the cooldown overlay, 1 its seconds).
 		GameObject ui = Build.Make("UIControll", canvas, false);
 		Build.Make("Left", ui.transform).AddComponent<Joystick>();
 		Build.Make("Right", ui.transform).AddComponent<Joystick>();
-		Build.Button("Attack", ui.transform, () => MainController.Instance.combo(), "Attack");
+		PointerTrigger hold = Build.Button("Attack", ui.transform, () => MainController.Instance.combo(), "Attack").gameObject.AddComponent<PointerTrigger>();
+		hold.down = () => MainController.Instance.AttackHold1();
+		hold.up = () => MainController.Instance.AttackHold2();
 		Build.Make("Jump", ui.transform).AddComponent<JumpBtn>();
 		Image[] listUiHero = new Image[3];
 		for (int i = 0; i < 3; i++)
@@ -107,62 +133,53 @@ public static partial class Scenes
 		listUiHero[0].gameObject.AddComponent<SkillFirstBtn>().time = 5;
 		listUiHero[1].gameObject.AddComponent<SkillSecondBtn>().time = 8;
 		listUiHero[2].gameObject.AddComponent<SkillThirdBtn>().time = 12;
-		GameObject lock2 = Build.Label("LockSkill2", ui.transform, "Level 5").gameObject;
-		GameObject lock3 = Build.Label("LockSkill3", ui.transform, "Level 10").gameObject;
-		GameObject support = Build.Make("Support", ui.transform);
-		support.AddComponent<Image>();
-		support.AddComponent<HeroSupportBtn>().time = 30;
-		Build.Make("Cooldown", support.transform, false).AddComponent<Image>();
-		Build.Label("Time", support.transform).gameObject.SetActive(false);
 
+		T manager = Build.Make(typeof(T).Name).AddComponent<T>();
+		Build.Fields(manager, "uiControll", ui, "noAction", noAction, "thongBaoBoss", thongBaoBoss, "sinhQuai", sinhQuai,
+			"listBG", listBG, "shadow", shadow, "infoBoss", infoBoss, "infoPlayer", infoPlayer, "bloodEffect", blood);
+		if (!(manager is TutorialManager)) Build.Fields(manager, "listUiHero", listUiHero, "comboHitText", combo);
+		return manager;
+	}
+
+	// The star panel (its button opens and closes it) and the pause button; returns the star panel.
+	static RectTransform StarAndPause(Transform canvas, UnityAction star, UnityAction pause)
+	{
+		RectTransform panel = Build.Button("StarPanel", canvas, star).gameObject.AddComponent<RectTransform>();
+		panel.anchoredPosition = new Vector2(-50, 0);
+		Build.Button("Pause", canvas, pause, "Pause");
+		return panel;
+	}
+
+	// The hidden pause panel: its board (child 0) slides down from 600.
+	static GameObject PausePanel(Transform canvas, UnityAction resume, UnityAction restart, UnityAction home)
+	{
 		GameObject pause = Build.Make("PausePanel", canvas, false);
 		Transform board = Build.Make("Board", pause.transform).transform;
 		board.gameObject.AddComponent<RectTransform>().anchoredPosition = new Vector2(0, 600);
 		Build.Label("Title", board, "PAUSE");
-		Build.Button("Resume", board, gm.ResumeGame, "Resume");
-		Build.Button("Restart", board, gm.Restartgame, "Restart");
-		Build.Button("Home", board, gm.Home, "Home");
+		Build.Button("Resume", board, resume, "Resume");
+		Build.Button("Restart", board, restart, "Restart");
+		Build.Button("Home", board, home, "Home");
+		return pause;
+	}
 
-		GameObject tutorialPanel = Build.Make("Tutorial", canvas, false);
-		Tutorial tutorial = tutorialPanel.AddComponent<Tutorial>();
+	// The hidden tutorial overlay (Tutorial): its steps, each with the OK button to the next.
+	static GameObject TutorialSteps(Transform parent)
+	{
+		GameObject panel = Build.Make("Tutorial", parent, false);
+		Tutorial tutorial = panel.AddComponent<Tutorial>();
 		string[] steps = { "move", "atk", "jump", "skill", "sp", "time" };
 		string[] texts = { "Move with the arrows", "Tap Attack to hit, again for a combo", "Tap Jump, twice for a double jump",
 			"Use your skills", "Call your support hero", "Kill every wave before the time runs out" };
-		UnityEngine.Events.UnityAction[] next = { tutorial.Move, tutorial.Attack, tutorial.Jump, tutorial.Skill, tutorial.Support, tutorial.TimeLimit };
+		UnityAction[] next = { tutorial.Move, tutorial.Attack, tutorial.Jump, tutorial.Skill, tutorial.Support, tutorial.TimeLimit };
 		for (int i = 0; i < steps.Length; i++)
 		{
-			GameObject step = Build.Label(steps[i], tutorialPanel.transform, texts[i]).gameObject;
+			GameObject step = Build.Label(steps[i], panel.transform, texts[i]).gameObject;
 			Build.Button("OK", step.transform, next[i], "OK");
 			step.SetActive(i == 0);
 			Build.Field(tutorial, steps[i], step);
 		}
-
-		ResultManager result = ResultPanels(canvas, gm);
-
-		gm.pausepanel = pause;
-		gm.uiControll = ui;
-		gm.noAction = noAction;
-		gm.thongBaoBoss = thongBaoBoss;
-		gm.sliderEnemyKiller = slider;
-		gm.timeCountDown = time;
-		gm.starPanel = starPanel;
-		gm.sinhQuai = sinhQuai;
-		gm.listBG = listBG;
-		gm.shadow = shadow;
-		gm.infoBoss = infoBoss;
-		gm.infoPlayer = infoPlayer;
-		gm.resulManager = result;
-		gm.listUiHero = listUiHero;
-		gm.panelItemDrop = itemDrop;
-		Build.Field(gm, "lockSkill2", lock2);
-		Build.Field(gm, "lockSkill3", lock3);
-		Build.Field(gm, "bloodEffect", blood);
-		Build.Field(gm, "killAllEnemies", killAll);
-		Build.Field(gm, "comboHitText", combo);
-		Build.Field(gm, "tutorialPanel", tutorialPanel);
-
-		// ---- enemies (issue 7): the poison drops (NuocDoc) and the projectiles end on the ground, known by its tag ----
-		ground.tag = "ground";
+		return panel;
 	}
 
 	// ResultManager's panels: stage clear, game over (extra bonus), revive, time over and rate.
@@ -258,4 +275,14 @@ public static partial class Scenes
 		panel.AddComponent<Image>().color = Color.clear;
 		return panel;
 	}
+}
+
+// Stand-in for Unity's EventTrigger component, whose entries are set in the inspector: pointer down and up call them.
+public class PointerTrigger : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
+{
+	public UnityAction down, up;
+
+	public void OnPointerDown(PointerEventData data) { down(); }
+
+	public void OnPointerUp(PointerEventData data) { up(); }
 }

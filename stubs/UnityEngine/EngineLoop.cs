@@ -59,9 +59,9 @@ namespace UnityEngine
                 Time.fixedTime = nextFixed;
                 Time.inFixedUpdate = true;
                 Broadcast("FixedUpdate");
-                Time.inFixedUpdate = false;
                 fixedCount++;
                 RunCoroutines(c => c.wait == Coroutine.Wait.Fixed && fixedCount > c.fixedSerial);
+                Time.inFixedUpdate = false;
                 nextFixed += Time.fixedDeltaTime;
             }
             Broadcast("LateUpdate");
