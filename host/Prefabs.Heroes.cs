@@ -7,17 +7,16 @@ using UnityEngine;
 
 public static partial class Prefabs
 {
-	static readonly string[] heroIds = { "jord", "ruin", "blaze", "kuang" };
 	static readonly string[] heroNames = { "Jord", "Ruin", "Blaze", "Kuang" };
 	static readonly float[] heroSpeeds = { 3.0f, 3.2f, 3.1f, 3.3f };
 
 	static void Heroes()
 	{
-		for (int i = 0; i < heroIds.Length; i++)
+		for (int i = 0; i < Build.HeroIds.Length; i++)
 		{
 			int h = i;
-			Resources.RegisterPrefab("Syvaza/Gameplay/Player/" + heroIds[h], root => Hero(root, h));
-			Resources.RegisterPrefab("Syvaza/Gameplay/HeroSup/" + heroIds[h], SupportHero);
+			Resources.RegisterPrefab("Syvaza/Gameplay/Player/" + Build.HeroIds[h], root => Hero(root, h));
+			Resources.RegisterPrefab("Syvaza/Gameplay/HeroSup/" + Build.HeroIds[h], SupportHero);
 		}
 	}
 

@@ -28,7 +28,7 @@ public static partial class Scenes
 
 		Transform support = Build.Make("Support", canvas).transform;
 		Text supportText = Build.Label("Current", support);
-		foreach (string id in new[] { "jord", "ruin", "blaze", "kuang" })
+		foreach (string id in Build.HeroIds)
 			Build.Button(id, support, () => manager.ButtonSupport(id), id);
 
 		Transform levels = Build.Make("Levels", canvas).transform;

@@ -28,8 +28,7 @@ public static partial class Scenes
 		Build.Make("Icon", itemDrop.transform).AddComponent<Image>();
 		Build.Label("Name", itemDrop.transform);
 		gm.starPanel = StarAndPause(canvas, gm.BtnStar, gm.PauseGame);
-		string[] stars = { "Complete the mission", "More than 75% HP remain", "Max combo 20" };
-		for (int i = 0; i < 3; i++) Build.Label("Star" + (i + 1), gm.starPanel.transform, stars[i]);
+		for (int i = 0; i < 3; i++) Build.Label("Star" + (i + 1), gm.starPanel.transform, StarConditions[i]);
 
 		// UIControll child 9 shows the support hero's icon.
 		GameObject lock2 = Build.Label("LockSkill2", ui.transform, "Level 5").gameObject;
@@ -182,6 +181,8 @@ public static partial class Scenes
 		return panel;
 	}
 
+	static readonly string[] StarConditions = { "Complete the mission", "More than 75% HP remain", "Max combo 20" };
+
 	// ResultManager's panels: stage clear, game over (extra bonus), revive, time over and rate.
 	static ResultManager ResultPanels(Transform canvas, GameManager gm)
 	{
@@ -191,12 +192,11 @@ public static partial class Scenes
 		GameObject clear = Panel("StageClear", go.transform);
 		Build.Make("Title", clear.transform).AddComponent<SkeletonGraphic>();
 		Transform stars = Build.Make("Stars", clear.transform, false).transform;
-		string[] conditions = { "Complete the mission", "More than 75% HP remain", "Max combo 20" };
 		for (int i = 0; i < 3; i++)
 		{
 			Transform s = Build.Make("Star" + (i + 1), stars, false).transform;
 			Build.Make("Effect", s, false);
-			Text condition = Build.Label("Condition", s, conditions[i]);
+			Text condition = Build.Label("Condition", s, StarConditions[i]);
 			condition.gameObject.SetActive(false);
 			Build.Make("Icon", condition.transform).AddComponent<Image>();
 		}

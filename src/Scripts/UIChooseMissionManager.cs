@@ -6,7 +6,6 @@ using UnityEngine.UI;
 //a pick fills Data.missionSelected (SelectLevel.OnClickEvent), Play spends its energy and loads gameplay
 public class UIChooseMissionManager : MonoBehaviour
 {
-	public static UIChooseMissionManager Instance;
 	[SerializeField]
 	private Transform Top;
 	[SerializeField]
@@ -27,7 +26,6 @@ public class UIChooseMissionManager : MonoBehaviour
 
 	private void Awake()
 	{
-		Instance = this;
 		foreach (SelectLevel level in listLevel)
 		{
 			SelectLevel _level = level;

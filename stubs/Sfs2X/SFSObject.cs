@@ -10,7 +10,6 @@ namespace Sfs2X.Entities.Data
 		float GetFloat(string key);
 		void PutUtfString(string key, string val);
 		void PutInt(string key, int val);
-		void PutFloat(string key, float val);
 	}
 
 	public class SFSObject : ISFSObject
@@ -23,6 +22,5 @@ namespace Sfs2X.Entities.Data
 		public float GetFloat(string key) { object v; return data.TryGetValue(key, out v) ? (float)v : 0f; }
 		public void PutUtfString(string key, string val) { data[key] = val; }
 		public void PutInt(string key, int val) { data[key] = val; }
-		public void PutFloat(string key, float val) { data[key] = val; }
 	}
 }

@@ -39,7 +39,6 @@ namespace Spine
 		public int TrackIndex { get; private set; }
 		public Animation Animation { get; private set; }
 		public bool Loop { get; set; }
-		public float TimeScale { get; set; } = 1f;
 		public float TrackTime { get; set; }
 		public float AnimationEnd { get { return Animation.Duration; } }
 		public TrackEntry Next { get { return next; } }
@@ -96,7 +95,6 @@ namespace Spine
 		}
 
 		public void ClearTrack(int trackIndex) { if (trackIndex >= 0 && trackIndex < tracks.Count) tracks[trackIndex] = null; }
-		public void ClearTracks() { tracks.Clear(); }
 
 		public void Update(float delta)
 		{
@@ -104,7 +102,7 @@ namespace Spine
 			{
 				TrackEntry current = tracks[i];
 				if (current == null) continue;
-				current.TrackTime += delta * current.TimeScale;
+				current.TrackTime += delta;
 				while (current.next != null && current.TrackTime >= current.next.startAt - Epsilon)
 				{
 					TrackEntry next = current.next;
@@ -148,9 +146,8 @@ namespace Spine
 		internal object owner;
 		public readonly Dictionary<string, string> Attachments = new Dictionary<string, string>(); // slot -> attachment
 		public Skin Skin { get; private set; }
-		public bool flipX, flipY;
+		public bool flipX;
 		public bool FlipX { get { return flipX; } set { flipX = value; } }
-		public bool FlipY { get { return flipY; } set { flipY = value; } }
 
 		public void SetSkin(string skinName) { Skin = skinName == null ? null : new Skin(skinName); }
 
@@ -166,7 +163,7 @@ namespace Spine
 			if (s == null) s = new Skeleton();
 			else if (s.owner != null && !ReferenceEquals(s.owner, holder))
 			{
-				Skeleton copy = new Skeleton { Skin = s.Skin, flipX = s.flipX, flipY = s.flipY };
+				Skeleton copy = new Skeleton { Skin = s.Skin, flipX = s.flipX };
 				foreach (KeyValuePair<string, string> a in s.Attachments) copy.Attachments[a.Key] = a.Value;
 				s = copy;
 			}

@@ -34,7 +34,6 @@ namespace UnityEngine
             inFrame = true;
             Time.frameCount++;
             Time.time += FrameTime * Time.timeScale;
-            Time.unscaledTime += FrameTime;
             Input.NextFrame();
             Flush();
 
@@ -56,7 +55,6 @@ namespace UnityEngine
             }
             for (int n = 0; Time.timeScale > 0f && nextFixed <= Time.time + 1e-5f && n < 10; n++)
             {
-                Time.fixedTime = nextFixed;
                 Time.inFixedUpdate = true;
                 Broadcast("FixedUpdate");
                 fixedCount++;
@@ -106,7 +104,7 @@ namespace UnityEngine
             Errors.Clear();
             loadingDepth = assetDepth = fixedCount = 0; nextFixed = 0f; inFrame = inEndOfFrame = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Forget(); Resources.Forget(); Physics2D.Forget(); SceneManager.Forget();
-            Application.quitRequested = false; Handheld.vibrations = 0;
+            Application.quitRequested = false;
         }
 
         // Objects created inside are woken (Awake, OnEnable) when the outermost scope ends, in creation order.

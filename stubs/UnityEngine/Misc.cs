@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-        public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
     public static class Application
@@ -47,11 +46,8 @@ namespace UnityEngine
 
         public static void Press(KeyCode key) => pressed.Add(key);   // stand-in only
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKey(KeyCode key) => down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetMouseButtonDown(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButton(int button) => down.Contains(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => up.Contains(KeyCode.Mouse0 + button);
 
         internal static void NextFrame() { up = down; down = pressed; pressed = new HashSet<KeyCode>(); }
         internal static void Reset() { pressed.Clear(); down.Clear(); up.Clear(); }

@@ -31,7 +31,6 @@ namespace UnityEngine
         // Calls the method by name after a delay of scaled time (at the earliest in the next frame).
         public void Invoke(string methodName, float time)
             => EngineLoop.invokes.Add(new EngineLoop.Invocation { owner = this, method = methodName, due = Time.time + time, frame = Time.frameCount });
-        public void CancelInvoke() => EngineLoop.invokes.RemoveAll(i => i.owner == this);
 
         public static void print(object message) => Debug.Log(message);
     }
@@ -68,6 +67,5 @@ namespace UnityEngine
         internal float until;        // WaitForSeconds: scaled time to resume at
         internal int fixedSerial;    // WaitForFixedUpdate: fixed step count when it yielded
         internal Coroutine other;    // waiting for another coroutine
-        public bool IsDone => done;  // stand-in only
     }
 }

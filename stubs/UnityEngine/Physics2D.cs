@@ -29,9 +29,7 @@ namespace UnityEngine
     {
         public GameObject gameObject { get; internal set; }
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public Transform transform => gameObject.transform;
-        public Rigidbody2D rigidbody => collider.attachedRigidbody;
     }
 
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
@@ -40,7 +38,7 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity, gravityScale = 1f, mass = 1f;
+        public float gravityScale = 1f, mass = 1f;
         public RigidbodyType2D bodyType;
         public bool isKinematic
         {
@@ -110,8 +108,8 @@ namespace UnityEngine
                 if (a.isTrigger || b.isTrigger) { Send(a, "OnTriggerEnter2D", b); Send(b, "OnTriggerEnter2D", a); }
                 else
                 {
-                    Send(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b, otherCollider = a });
-                    Send(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a, otherCollider = b });
+                    Send(a, "OnCollisionEnter2D", new Collision2D { gameObject = b.gameObject, collider = b });
+                    Send(b, "OnCollisionEnter2D", new Collision2D { gameObject = a.gameObject, collider = a });
                 }
             }
         }
@@ -134,6 +132,5 @@ namespace UnityEngine
 
         static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null, "ground" };
         public static int NameToLayer(string name) => name == null ? -1 : Array.IndexOf(names, name);
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] ?? "" : "";
     }
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) { DeleteKey(key); S.strings[key] = value; }
         public static bool HasKey(string key) => S.ints.ContainsKey(key) || S.floats.ContainsKey(key) || S.strings.ContainsKey(key);
         public static void DeleteKey(string key) { S.ints.Remove(key); S.floats.Remove(key); S.strings.Remove(key); }
-        public static void DeleteAll() { S.ints.Clear(); S.floats.Clear(); S.strings.Clear(); }
 
         public static void Save()
         {

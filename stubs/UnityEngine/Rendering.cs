@@ -8,23 +8,17 @@ namespace UnityEngine
     {
         public bool enabled = true;
         public int sortingOrder;
-        public string sortingLayerName = "Default";
         public MaterialPropertyBlock propertyBlock;   // stand-in only: the last block set
         public void SetPropertyBlock(MaterialPropertyBlock block) => propertyBlock = block;
-        public void GetPropertyBlock(MaterialPropertyBlock block) { if (propertyBlock != null) block.CopyFrom(propertyBlock); }
     }
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
+        public bool flipX;
     }
     public class MeshRenderer : Renderer { }
-    public class TrailRenderer : Renderer
-    {
-        public float time = 5f;
-        public void Clear() { }
-    }
+    public class TrailRenderer : Renderer { }
 
     public class MaterialPropertyBlock
     {
@@ -33,14 +27,7 @@ namespace UnityEngine
         public void SetFloat(int id, float value) => floats[id] = value;
         public void SetColor(int id, Color value) => colors[id] = value;
         public float GetFloat(int id) => floats.TryGetValue(id, out float v) ? v : 0f;
-        public Color GetColor(int id) => colors.TryGetValue(id, out Color v) ? v : Color.clear;
         public void Clear() { floats.Clear(); colors.Clear(); }
-        internal void CopyFrom(MaterialPropertyBlock o)
-        {
-            Clear();
-            foreach (var p in o.floats) floats[p.Key] = p.Value;
-            foreach (var p in o.colors) colors[p.Key] = p.Value;
-        }
     }
 
     public static class Shader
@@ -59,36 +46,25 @@ namespace UnityEngine
         public TextAsset() { }
         public TextAsset(string text) { this.text = text; }
         public string text { get; internal set; } = "";
-        public byte[] bytes { get; internal set; }
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool mute, loop, playOnAwake = true;
-        public float volume = 1f, pitch = 1f;
-        public bool isPlaying { get; private set; }
+        public bool mute, loop;
         public AudioClip lastPlayed;   // stand-in only
-        public void Play() { isPlaying = clip != null; lastPlayed = clip; }
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
-        public void PlayOneShot(AudioClip c) => lastPlayed = c;
-        public void PlayOneShot(AudioClip c, float volumeScale) => lastPlayed = c;
+        public void Play() => lastPlayed = clip;
     }
 
     public class Animator : Behaviour
     {
-        public string lastTrigger;   // stand-in only
         public float speed = 1f;
-        public void SetTrigger(string name) => lastTrigger = name;
-        public void ResetTrigger(string name) { if (lastTrigger == name) lastTrigger = null; }
+        public void SetTrigger(string name) { }
     }
 
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f, orthographicSize = 5f;
-        public bool orthographic = true;
-        public Color backgroundColor = Color.black;
+        public float fieldOfView = 60f;
 
         // The first enabled Camera on an active object tagged "MainCamera".
         public static Camera main
@@ -111,7 +87,6 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrations;   // stand-in only: how many times the game asked to vibrate
-        public static void Vibrate() => vibrations++;
+        public static void Vibrate() { }
     }
 }

@@ -16,7 +16,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
 
-        public static Object Load(string path, Type type)
+        static Object Load(string path, Type type)
         {
             if (loaded.TryGetValue((type, path), out Object o) && o) return o;
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
@@ -57,8 +57,7 @@ namespace UnityEngine
                 foreach (string f in Directory.GetFiles(dir, Path.GetFileName(file) + ".*"))
                     if (Path.GetFileNameWithoutExtension(f) == Path.GetFileName(file)) { found = f; break; }
             if (found == null) return null;
-            byte[] bytes = File.ReadAllBytes(found);
-            return new TextAsset(File.ReadAllText(found)) { name = Path.GetFileName(file), bytes = bytes };
+            return new TextAsset(File.ReadAllText(found)) { name = Path.GetFileName(file) };
         }
 
         internal static void Forget() => loaded.Clear();

@@ -10,16 +10,13 @@ namespace UnityEngine
 
         public static float timeScale { get => scale; set => scale = Math.Max(0f, value); }
         public static float deltaTime => inFixedUpdate ? fixedDeltaTime : EngineLoop.FrameTime * scale;
-        public static float unscaledDeltaTime => EngineLoop.FrameTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
-        public static float fixedTime { get; internal set; }
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
         {
-            scale = 1f; fixedDeltaTime = 0.02f; time = unscaledTime = fixedTime = 0f; frameCount = 0; inFixedUpdate = false;
+            scale = 1f; fixedDeltaTime = 0.02f; time = 0f; frameCount = 0; inFixedUpdate = false;
         }
     }
 }

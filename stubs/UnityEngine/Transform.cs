@@ -57,8 +57,6 @@ namespace UnityEngine
                 new GameObject("Child" + children.Count).transform.SetParent(this, false);
             return children[index];
         }
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetAsLastSibling() { if (parentT != null) { parentT.children.Remove(this); parentT.children.Add(this); } }
 
         // A child by name, or a path "A/B" down from here; inactive children too.
         public Transform Find(string path)
@@ -84,6 +82,5 @@ namespace UnityEngine
             get => new Vector2(localPosition.x, localPosition.y);
             set => localPosition = new Vector3(value.x, value.y, localPosition.z);
         }
-        public Vector2 sizeDelta = new Vector2(100, 100);
     }
 }

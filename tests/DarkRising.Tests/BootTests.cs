@@ -3,6 +3,7 @@ using System.IO;
 using ObServerDispatcher;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 // Job 1: the boot scene loads the data files and the save, shows the title, and saves on quit.
 public class BootTests
@@ -21,10 +22,7 @@ public class BootTests
 		TestGame.Restart();
 		string saved = File.ReadAllText(Path.Combine(dir, "dat.dat"));
 		Assert.False(saved.StartsWith("{"));
-		Dictionary<string, object> general = Data.GetGeneral();
-		Assert.Equal("5250", general["gold"].ToString());
-		Assert.Equal("45", general["diamond"].ToString());
-		Assert.Equal("90", general["energy"].ToString());
+		Assert.Equal(new[] { 5250, 45, 90 }, new[] { General("gold"), General("diamond"), General("energy") });
 		TestGame.NoErrors();
 	}
 

@@ -2,23 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
-using UnityEngine.UI;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 // The campaign: ChooseMission, a mission played in the gameplay scene, and its results.
 public class CampaignTests
 {
-	// ChooseHero selects the hero, then ChooseMission picks the level and plays it; the hero has walked in after 3 s.
-	static void Play(string level = "Level1", bool tutorial = false)
-	{
-		TestGame.Start("ChooseHero");
-		if (!tutorial) PlayerPrefs.SetInt("firstmap11", 1);
-		Manager.Instance.LoadingScene("ChooseMission");
-		EngineLoop.Step();
-		TestGame.Do("tap Canvas/Levels/" + level, "tap Canvas/Info/Play", "wait 3");
-	}
-
 	// Once a wave has all come (and its spawning is over, a second later), hits its enemies as the hero's sword
 	// does (Sword sends "Hit" to what it touches), until the stage is cleared.
 	static void KillAll()
@@ -35,10 +24,6 @@ public class CampaignTests
 		}
 	}
 
-	static int General(string key) { return int.Parse(Data.GetGeneral()[key].ToString()); }
-	static string Text(string path) { return Game.Find(path).GetComponent<Text>().text; }
-	static bool Shown(string path) { GameObject g = Game.Find(path); return g != null && g.activeInHierarchy; }
-	static string Scene() { return SceneManager.GetActiveScene().name; }
 	static int Stars(string difficult, string map, string mission)
 	{
 		var m = Data.GetDifficultMissionComplete("jord", difficult).Find(x => x["map"].ToString() == map && x["mission"].ToString() == mission);
@@ -63,7 +48,7 @@ public class CampaignTests
 		Data.GetGeneral()["energy"] = 4;
 		TestGame.Do("tap Canvas/Info/Play");
 		Assert.Equal("ChooseMission", Scene());
-		Assert.StartsWith("Not enough energy", Text("Manager/PopUp/Message"));
+		Assert.StartsWith("Not enough energy", Popup());
 
 		Data.GetGeneral()["energy"] = 100;
 		TestGame.Do("tap Canvas/Info/Play", "wait 1");
@@ -78,7 +63,7 @@ public class CampaignTests
 	[Fact]
 	public void Mission_HeroWalksInTutorialOnceThenWavesAndTimer()
 	{
-		Play(tutorial: true);
+		TestGame.Play(tutorial: true);
 		Assert.InRange(MainController.Instance.transform.position.x, -6f, -5f);
 		Assert.Equal("Move with the arrows", Text("Canvas/Tutorial/move"));
 		foreach (string step in new[] { "move", "atk", "jump", "skill", "sp", "time" }) TestGame.Do("tap Canvas/Tutorial/" + step + "/OK");
@@ -98,7 +83,7 @@ public class CampaignTests
 	[Fact]
 	public void Victory_KillingEveryWaveGivesTheResultAndOpensTheNextMission()
 	{
-		Play();
+		TestGame.Play();
 		int gold = General("gold");
 		string save = Path.Combine(Application.persistentDataPath, "dat.dat"), saved = File.ReadAllText(save);
 		KillAll();
@@ -125,7 +110,7 @@ public class CampaignTests
 	[InlineData("map1", "1-1", "normal", 0, 1f, false, 2, 1, "replay")]
 	public void Victory_StarsLevelAndUnlocks(string map, string mission, string difficult, int exp, float hp, bool combo, int stars, int level, string opened)
 	{
-		Play();
+		TestGame.Play();
 		Data.GetDictCharater("jord")["exp"] = exp;
 		if (opened == "replay") Data.SaveMissionComplete(map, mission, 3, difficult);
 		int saved = Data.GetDifficultMissionComplete("jord", difficult).Count;
@@ -153,13 +138,13 @@ public class CampaignTests
 	[Fact]
 	public void Defeat_ReviveOnceForFiveDiamondsThenGameOverAndHome()
 	{
-		Play();
+		TestGame.Play();
 		MainController.Instance.SendMessage("Hit", 100000);
 		TestGame.Do("wait 5");
 		Assert.Equal("Revive?", Text("Canvas/Result/Resurrection/Dialog"));
 		Data.GetGeneral()["diamond"] = 4;
 		TestGame.Do("tap Canvas/Result/Resurrection/Dialog/Diamond");
-		Assert.Equal("Not enough diamond", Text("Manager/PopUp/Message"));
+		Assert.Equal("Not enough diamond", Popup());
 		Data.GetGeneral()["diamond"] = 50;
 		TestGame.Do("tap Canvas/Result/Resurrection/Dialog/Diamond", "wait 0.5");
 		Assert.Equal(45, General("diamond"));
@@ -180,7 +165,7 @@ public class CampaignTests
 	[Fact]
 	public void TimeOver_ThirtySecondsMoreForFiveDiamondsElseHome()
 	{
-		Play();
+		TestGame.Play();
 		GameManager.instance.currTime = 0.5f;
 		TestGame.Do("wait 6");
 		Assert.True(Shown("Canvas/Result/TimeOver"));
@@ -191,7 +176,7 @@ public class CampaignTests
 		Data.GetGeneral()["diamond"] = 4;
 		GameManager.instance.currTime = 0.5f;
 		TestGame.Do("wait 6", "tap Canvas/Result/TimeOver/Yes");
-		Assert.Equal("Not enough diamond", Text("Manager/PopUp/Message"));
+		Assert.Equal("Not enough diamond", Popup());
 		TestGame.Do("tap Canvas/Result/TimeOver/No", "wait 1");
 		Assert.Equal("Upgrade", Scene());
 		TestGame.NoErrors();
@@ -200,7 +185,7 @@ public class CampaignTests
 	[Fact]
 	public void Pause_StopsTimeResumeRestartsItRestartCostsEnergy()
 	{
-		Play();
+		TestGame.Play();
 		TestGame.Do("wait 2", "tap Canvas/Pause", "wait 1");
 		string time = Text("Canvas/Time");
 		TestGame.Do("wait 3");
@@ -213,7 +198,7 @@ public class CampaignTests
 		GameManager game = GameManager.instance;
 		Data.GetGeneral()["energy"] = 4;
 		TestGame.Do("tap Canvas/Pause", "wait 1", "tap Canvas/PausePanel/Board/Restart");
-		Assert.StartsWith("Not enough energy", Text("Manager/PopUp/Message"));
+		Assert.StartsWith("Not enough energy", Popup());
 		Assert.Same(game, GameManager.instance);
 		Data.GetGeneral()["energy"] = 10;
 		TestGame.Do("tap Canvas/PausePanel/Board/Restart", "wait 1");
@@ -228,7 +213,7 @@ public class CampaignTests
 	[Fact]
 	public void Drops_CoinsAndItemsByTheirChancesPickedUpNearTheHero()
 	{
-		Play();
+		TestGame.Play();
 		GameManager game = GameManager.instance;
 		Func<int> coins = () => EngineLoop.Roots().FindAll(o => o.name == "coin" && o.activeSelf).Count;
 		game.listItemDrop = new List<itemdrop> { new itemdrop { id = "ring1", type = "ring" }, new itemdrop { id = "boot1", type = "boot" } };
@@ -267,7 +252,7 @@ public class CampaignTests
 	[Fact]
 	public void GiftBat_ComesOnTheCountOfThreeAndItsButtonReachesTheAd()
 	{
-		Play(tutorial: true);
+		TestGame.Play(tutorial: true);
 		Assert.Equal(4, PlayerPrefs.GetInt("spawnGift"));
 		Action restart = () =>
 		{
@@ -284,12 +269,7 @@ public class CampaignTests
 		Assert.Equal(2, PlayerPrefs.GetInt("spawnGift"));
 
 		int gold = General("gold");
-		var log = new StringWriter();
-		TextWriter stdout = Console.Out;
-		Console.SetOut(log);
-		try { TestGame.Do("tap Gift/Canvas/Watch"); }
-		finally { Console.SetOut(stdout); }
-		Assert.Contains("AdmodController.Bonus", log.ToString());
+		Assert.Contains("AdmodController.Bonus", Logged("tap Gift/Canvas/Watch"));
 		Assert.False(Shown("Gift"));
 		Assert.Equal(gold, General("gold"));
 		TestGame.NoErrors();

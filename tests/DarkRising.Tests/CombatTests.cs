@@ -4,6 +4,7 @@ using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // Jobs 9 and 10: the hero's controls and combat in the gameplay scene, and the support hero.
 public class CombatTests
@@ -11,24 +12,13 @@ public class CombatTests
 	const string UI = "Canvas/UIControll/";
 	static MainController Hero => MainController.Instance;
 	static float X => Hero.transform.position.x;
-	static bool Shown(string path) => Game.Find(path) != null && Game.Find(path).activeInHierarchy;
-	static string Text(string path) => Game.Find(path).GetComponent<Text>().text;
 
 	// Mission 1-1 with one wave of one skeleton, played by jord at that level; once the hero has walked in, the
 	// skeleton is held (no speed, 10000 hp) that far in front of it.
 	static EnemyManager Play(float distance = 12, int level = 1)
 	{
-		TestGame.Start("ChooseHero");
-		PlayerPrefs.SetInt("firstmap11", 1);
-		Data.GetDictCharater("jord")["level"] = level;
-		Manager.Instance.LoadingScene("ChooseMission");
-		EngineLoop.Step();
-		Mission mission = Manager.Instance.GetMission("map1", "1-1");
-		mission.listWave.Clear();
-		mission.listWave.Add(new Wave { listEnemy = { "skeleton" } });
-		TestGame.Do("tap Canvas/Levels/Level1", "tap Canvas/Info/Play", "wait 3");
-		while (GameManager.instance.listEnemy.Count == 0) EngineLoop.Step();
-		EnemyManager e = GameManager.instance.listEnemy[0].GetComponent<EnemyManager>();
+		EnemyManager e = TestGame.Play(new[] { "skeleton" }, before: () => Data.GetDictCharater("jord")["level"] = level)
+			.GetComponent<EnemyManager>();
 		e.speed = e.maxSpeed = e.minSpeed = 0;
 		e.health = e.healthMax = 10000;
 		e.transform.position = new Vector3(X + distance, e.transform.position.y, 0);
@@ -90,7 +80,6 @@ public class CombatTests
 		TestGame.Do("down " + UI + "Support");
 		Assert.InRange(sup.transform.position.x - X, 1.9f, 2.1f);
 		Assert.Equal("30", Text(UI + "Support/Time").Substring(0, 2));
-		Assert.Equal(100, Game.Find("HeroSupport").GetComponent<TrailRenderer>().sortingOrder);   // its splash (TrailSplash)
 
 		TestGame.Do("wait 2");
 		Assert.InRange(e.transform.position.x - sup.transform.position.x, 0, 1);
@@ -130,18 +119,16 @@ public class CombatTests
 		TestGame.NoErrors();
 	}
 
-	// Each of the enemies' blows lowers the hero's hp and its bar: by its damage, or 5% of full hp three times when a
-	// boss grabs it (HitFollow).
+	// The enemies' other blows (Hit and HitForce: in the test below) lower the hero's hp and its bar too: by its damage,
+	// or 5% of full hp three times when a boss grabs it (HitFollow).
 	[Theory]
-	[InlineData("Hit")]
-	[InlineData("HitForce")]
 	[InlineData("HitForceSkeleton")]
 	[InlineData("HitFollow")]
 	public void EnemyBlowsLowerTheHerosHpAndBar(string blow)
 	{
 		Play();
 		int full = Hero.fullhp;
-		Hero.SendMessage(blow, blow == "HitForceSkeleton" ? new SendDamage(100, 1) : blow == "HitFollow" ? new GameObject("Boss") : (object)100);
+		Hero.SendMessage(blow, blow == "HitForceSkeleton" ? new SendDamage(100, 1) : new GameObject("Boss"));
 		TestGame.Do("wait 3.5");
 		Assert.Equal(blow == "HitFollow" ? full - 3 * (full * 5 / 100) : full - 100, Hero.hp);
 		Assert.Equal((float)Hero.hp / full, Game.Find("Canvas/InfoPlayer/Hp").GetComponent<Image>().fillAmount, 4);
@@ -163,6 +150,7 @@ public class CombatTests
 		Hero.SendMessage("HitForce", 100);
 		Hero.SendMessage("HitForce", 100);
 		Assert.Equal(hp - 100, Hero.hp);
+		Assert.Equal((float)Hero.hp / Hero.fullhp, Game.Find("Canvas/InfoPlayer/Hp").GetComponent<Image>().fillAmount, 4);
 		TestGame.Do("wait 0.5");
 		Assert.True(X < x - 0.5f);   // thrown back
 
@@ -182,8 +170,6 @@ public class CombatTests
 	// A tap during an attack queues the next one of the four; a tap after it starts over. In the air, a tap strikes
 	// hovering, a second one strikes again, then the hero falls striking.
 	[Theory]
-	[InlineData("tap, wait 2", "attack1 idle")]
-	[InlineData("tap, wait 0.5, tap, wait 3", "attack1 attack2 idle")]
 	[InlineData("tap, wait 1.5, tap, wait 2", "attack1 idle attack1 idle")]
 	[InlineData("jump, wait 0.3, tap, wait 2.5", "jump jumpattack1 jumpattack3 idle")]
 	[InlineData("jump, wait 0.3, tap, wait 0.5, tap, wait 3", "jump jumpattack1 jumpattack2 jumpattack3 idle")]

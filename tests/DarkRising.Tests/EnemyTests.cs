@@ -2,25 +2,13 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // Job 18: the enemies and bosses of the maps' waves, each through its prefab as the host registers it.
 public class EnemyTests
 {
-	// Mission 1-1 played with one wave of these enemies, until they have come out.
-	static GameObject Play(params string[] wave)
-	{
-		TestGame.Start("ChooseHero");
-		PlayerPrefs.SetInt("firstmap11", 1);
-		Manager.Instance.LoadingScene("ChooseMission");
-		EngineLoop.Step();
-		Mission mission = Manager.Instance.GetMission("map1", "1-1");
-		mission.listWave.Clear();
-		mission.listWave.Add(new Wave());
-		mission.listWave[0].listEnemy.AddRange(wave);
-		TestGame.Do("tap Canvas/Levels/Level1", "tap Canvas/Info/Play", "wait 3");
-		while (GameManager.instance.listEnemy.Count == 0) EngineLoop.Step();
-		return GameManager.instance.listEnemy[0];
-	}
+	// Mission 1-1 played with one wave of this enemy, until it has come out.
+	static GameObject Play(string enemy) => TestGame.Play(new[] { enemy });
 
 	static int HeroHp => MainController.Instance.hp;
 
@@ -32,7 +20,7 @@ public class EnemyTests
 		UnityEngine.Random.InitState(seed);
 	}
 
-	static string Popup(string type) => Game.Find(type + "/Canvas/Text").GetComponent<Text>().text;
+	static string Popup(string type) => Text(type + "/Canvas/Text");
 
 	[Fact]
 	public void MeleeWalkerStrikesTakesTheHerosBlowsDiesAndGoesBackToThePool()
@@ -54,7 +42,7 @@ public class EnemyTests
 
 		Seed(r => r.Next(0, 100) >= 0 && r.Next(0, 100) >= 1 && r.Next(0, 100) < 80);   // crit roll, no item, coins
 		e.SendMessage("Hit", 1000f);
-		Assert.Contains("1/1", GameObject.Find("Canvas").transform.Find("KillAllEnemies/Text").GetComponent<Text>().text);
+		Assert.Contains("1/1", Text("Canvas/KillAllEnemies/Text"));
 		Assert.NotNull(Game.Find("coin"));
 		Assert.Empty(GameManager.instance.listEnemy);
 		TestGame.Do("wait 2");

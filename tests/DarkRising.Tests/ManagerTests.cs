@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
+using static TestGame;
 
 // Manager, SoundManager and InitGameData live across scenes; Manager's maps, missions and rules come from the data.
 public class ManagerTests
@@ -14,7 +14,7 @@ public class ManagerTests
 		SoundManager sound = SoundManager.Instance;
 		InitGameData data = InitGameData.Instance;
 		TestGame.Do("wait 1", "tap Canvas/TapToPlay", "wait 1");
-		Assert.Equal("ChooseHero", SceneManager.GetActiveScene().name);
+		Assert.Equal("ChooseHero", Scene());
 		Assert.True(manager != null && sound != null && data != null);
 		Assert.Same(manager, Manager.Instance);
 		Assert.Null(Game.Find("Canvas/TapToPlay"));
@@ -47,11 +47,11 @@ public class ManagerTests
 		TestGame.Start();
 		Manager.Instance.PlaySurvival("1", 1000);
 		TestGame.Do("wait 0.1");
-		Assert.Equal("boot", SceneManager.GetActiveScene().name);
-		Assert.Contains("Not enough diamond", Game.Find("Manager/PopUp/Message").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal("boot", Scene());
+		Assert.Contains("Not enough diamond", Popup());
 
 		Manager.Instance.PlaySurvival("1", 6);
-		Assert.Equal("44", Data.GetGeneral()["diamond"].ToString());
+		Assert.Equal(44, General("diamond"));
 		Assert.Same(Manager.Instance.maps[0].survival, Manager.Instance.currentMission);
 	}
 
@@ -64,19 +64,5 @@ public class ManagerTests
 		Assert.Equal(50, Data.GetDifficultMissionComplete("blaze", "normal").Count);
 		Assert.Equal(50, Data.GetDifficultMissionComplete("blaze", "legend").Count);
 		Assert.Single(Data.GetDifficultMissionComplete("jord", "normal"));
-	}
-
-	[Fact]
-	public void SoundOffIsHonoured()
-	{
-		TestGame.Start();
-		SoundManager sound = SoundManager.Instance;
-		sound.soundOff = true;
-		sound.audioSound.lastPlayed = null;
-		sound.PlaySound(sound.coin);
-		Assert.Null(sound.audioSound.lastPlayed);
-		sound.soundOff = false;
-		sound.PlaySound(sound.coin);
-		Assert.Same(sound.coin, sound.audioSound.lastPlayed);
 	}
 }

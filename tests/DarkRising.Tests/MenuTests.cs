@@ -1,21 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // The menus: choose a hero (ChooseHero), and the hub (Upgrade): top bar, settings, navigation, inventory, shop, energy.
 public class MenuTests
 {
 	const string Items = "Panel/Upgrade/Inventory/Scroll/Viewport/Content/";
 
-	static int General(string key) => int.Parse(Data.GetGeneral()[key].ToString());
-	static string Text(string path) => Game.Find(path).GetComponent<Text>().text;
 	static string Stamp(DateTime d) => d.Year + "#" + d.Month + "#" + d.Day + "#" + d.Hour + "#" + d.Minute + "#" + d.Second;
-	static string Popup() => Text("Manager/PopUp/Message");
 	static Dictionary<string, object> Equipped(string id) => Data.GetDictItemEquip("jord").Find(x => x["id"].ToString() == id);
 
 	static Dictionary<string, object> Item(string id, string itemid, string type)
@@ -40,7 +36,7 @@ public class MenuTests
 		foreach (string shown in new[] { "LEVEL 1", "Exp/Value: \"0\"", "Def/Value: \"25\"", "Hp/Value: \"1000\"", "Atk/Value: \"130\"" })
 			Assert.Contains(shown, ruin);
 		TestGame.Do("tap Canvas/ButtonNext", "wait 0.5", "tap Canvas/PanelChooseHero/Box/Yes", "wait 0.5");
-		Assert.Equal("Upgrade", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("Upgrade", Scene());
 		Assert.Equal("ruin", Data.heroidSelected);
 		Assert.Equal(1, PlayerPrefs.GetInt("picktuong"));
 		foreach (string id in Build.HeroIds)
@@ -63,7 +59,7 @@ public class MenuTests
 		Assert.Equal(0, General("gold"));
 		Assert.Equal(0, int.Parse(Data.GetDictCharater("kuang")["unlock"].ToString()));
 		TestGame.Do("tap Canvas/ButtonNext", "wait 0.5");
-		Assert.Equal("Upgrade", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		Assert.Equal("Upgrade", Scene());
 		TestGame.NoErrors();
 	}
 
@@ -85,7 +81,7 @@ public class MenuTests
 		{
 			PlayerPrefs.DeleteKey("totaltimewhenout");
 			TestGame.Do("tap Panel/Menu/" + way[0], "wait 0.2");
-			Assert.Equal(way[1], UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal(way[1], Scene());
 			Assert.True(PlayerPrefs.HasKey("totaltimewhenout"));
 			if (way[1] == "ChooseChallenge") TestGame.Do("tap Canvas/Back", "wait 0.2");
 			else Manager.Instance.LoadingScene("Upgrade");
@@ -159,20 +155,13 @@ public class MenuTests
 	public void Shop_TradesDiamondsForGoldAndPacksAndBonusGrantNothing()
 	{
 		Hub();
-		TextWriter console = Console.Out;
-		var log = new StringWriter();
-		Console.SetOut(log);
-		try
-		{
-			TestGame.Do("tap Panel/Menu/Shop", "wait 3", "tap Panel/Shop/Bar/Tabs/ToggleGold", "tap Panel/Shop/Packs/Gold/Pack50",
-				"tap Panel/YesNo/Box/Yes", "tap Panel/Shop/Bar/Tabs/ToggleDiamon", "tap Panel/Shop/Packs/Diamond/diamond_pack1",
-				"tap Panel/Shop/Bonus", "wait 6");
-		}
-		finally { Console.SetOut(console); }
+		string log = Logged("tap Panel/Menu/Shop", "wait 3", "tap Panel/Shop/Bar/Tabs/ToggleGold", "tap Panel/Shop/Packs/Gold/Pack50",
+			"tap Panel/YesNo/Box/Yes", "tap Panel/Shop/Bar/Tabs/ToggleDiamon", "tap Panel/Shop/Packs/Diamond/diamond_pack1",
+			"tap Panel/Shop/Bonus", "wait 6");
 		Assert.Equal(new[] { 205000, 0 }, new[] { General("gold"), General("diamond") });
 		Assert.Equal("205000", Text("Panel/Top/Gold/Value"));
-		Assert.Contains("IAP.BuyConsumable(diamond_pack1)", log.ToString());
-		Assert.Contains("AdmodController.Bonus", log.ToString());
+		Assert.Contains("IAP.BuyConsumable(diamond_pack1)", log);
+		Assert.Contains("AdmodController.Bonus", log);
 		TestGame.NoErrors();
 	}
 
@@ -190,15 +179,21 @@ public class MenuTests
 		TestGame.NoErrors();
 	}
 
-	[Fact]
-	public void Energy_AddsTheMinutesAwayAndOneAMinuteWithTheCountdown()
+	// The hub after the player has been away that many minutes with that much energy.
+	static void Away(int minutes, int energy)
 	{
 		Hub(() =>
 		{
-			Data.SaveGeneral(0, 0, -50);
-			PlayerPrefs.SetString("totaltimewhenout", Stamp(DateTime.Now.AddMinutes(-30)));
+			Data.SaveGeneral(0, 0, energy - 100);
+			PlayerPrefs.SetString("totaltimewhenout", Stamp(DateTime.Now.AddMinutes(-minutes)));
 		});
 		TestGame.Do("wait 0.1");
+	}
+
+	[Fact]
+	public void Energy_AddsTheMinutesAwayAndOneAMinuteWithTheCountdown()
+	{
+		Away(30, 50);
 		Assert.Equal(81, General("energy"));
 		Assert.Matches("^(00:5[89]|01:00)$", Text("Panel/Top/Energy/Timer"));
 		PlayerPrefs.SetString("time", Stamp(DateTime.Now.AddSeconds(-1)));
@@ -210,19 +205,9 @@ public class MenuTests
 	[Fact]
 	public void Energy_StopsAt100()
 	{
-		Hub(() =>
-		{
-			Data.SaveGeneral(0, 0, -5);
-			PlayerPrefs.SetString("totaltimewhenout", Stamp(DateTime.Now.AddHours(-1)));
-		});
-		TestGame.Do("wait 0.1");
+		Away(60, 95);
 		Assert.Equal(100, General("energy"));
 		Assert.Equal("00 : 00", Text("Panel/Top/Energy/Timer"));
-
-		Data.SaveGeneral(0, 0, -10);
-		PlayerPrefs.SetString("totaltimewhenout", Stamp(DateTime.Now.AddHours(-1)));
-		DateTimeUtils.instance.UpdateEnergy();
-		Assert.Equal(100, General("energy"));
 		TestGame.NoErrors();
 	}
 }

@@ -1,18 +1,14 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static TestGame;
 
 // Survival mode (from the hub's survival panel) and the tutorial level.
 public class SurvivalTests
 {
 	const string Cards = "Canvas/Result/StageClear/Cards/";
 
-	static int General(string key) => int.Parse(Data.GetGeneral()[key].ToString());
-	static string Text(string path) => Game.Find(path).GetComponent<Text>().text;
-	static string Popup() => Text("Manager/PopUp/Message");
-	static bool Shown(string path) => Game.Find(path) != null && Game.Find(path).activeInHierarchy;
 
 	// A new player's jord in the hub, its survival panel open.
 	static void Hub()
@@ -46,36 +42,31 @@ public class SurvivalTests
 		TestGame.Do("tap Panel/Survival/Maps/1", "tap Panel/Survival/Play");
 		Assert.Equal("<size=36>Please select reward</size>", Popup());
 		TestGame.Do("tap Manager/PopUp/Close", "tap Panel/Survival/Buff/Items/hp", "tap Panel/Survival/Reward/Gold", "tap Panel/Survival/Play", "wait 3");
-		Assert.Equal("survival", SceneManager.GetActiveScene().name);
+		Assert.Equal("survival", Scene());
 		Assert.Equal(47, General("diamond"));
 		Assert.Contains("Canvas/InfoPlayer/Items/Item0: [Torvania/icon/itemsupport/hp]", TestGame.Do("show"));
 
+		Data.heroSelected.level = 3;
 		FightSurvival();
 		TestGame.Do("wait 4");
 		Assert.Contains(Cards + "2: [Syvaza/Gameplay/card1]", TestGame.Do("show"));
 		int gold = General("gold");
 		TestGame.Do("tap " + Cards + "2", "wait 1");
 		int reward = int.Parse(Text(Cards + "2/Reward/Value"));
-		Assert.Contains(reward, new[] { 1000, 2000, 3000, 4000 });
+		Assert.Contains(reward, new[] { 3000, 6000, 9000, 12000 });   // 1 to 4 x 1000 x the hero's level
 		Assert.Equal(gold + reward, General("gold"));
 
 		TestGame.Do("wait 7", "tap Canvas/Result/StageClear/Buttons/Home", "wait 0.2");
-		Assert.Equal("Upgrade", SceneManager.GetActiveScene().name);
+		Assert.Equal("Upgrade", Scene());
 		TestGame.NoErrors();
 	}
 
 	[Fact]
-	public void Survival_RewardByType_GoldByHeroLevelOrAWeaponOrArmorOfTheHero()
+	public void Survival_WeaponOrArmorRewardIsAnItemOfTheHeroAndNoGold()
 	{
 		Hub();
 		TestGame.Do("tap Panel/Survival/Maps/1", "tap Panel/Survival/Reward/Gold", "tap Panel/Survival/Play", "wait 0.2");
-		Data.heroSelected.level = 3;
 		int gold = General("gold");
-		TestGame.Do("tap " + Cards + "3", "wait 3");
-		int reward = int.Parse(Text(Cards + "3/Reward/Value"));
-		Assert.Contains(reward, new[] { 3000, 6000, 9000, 12000 });
-		Assert.Equal(gold + reward, General("gold"));
-
 		foreach (string[] type in new[] { new[] { "Weapon", "weapon", "axe2", "axe3" }, new[] { "Armor", "armor", "shield1", "shield2" } })
 		{
 			Manager.Instance.reward = type[0];
@@ -88,7 +79,7 @@ public class SurvivalTests
 			Assert.Contains(taken["itemid"].ToString(), new[] { type[2], type[3] });
 			Assert.Equal("Torvania/item/" + type[1] + "/" + taken["itemid"], Game.Find(Cards + "1/Reward").GetComponent<Image>().sprite.name);
 		}
-		Assert.Equal(gold + reward, General("gold"));
+		Assert.Equal(gold, General("gold"));
 		TestGame.NoErrors();
 	}
 
@@ -126,7 +117,7 @@ public class SurvivalTests
 		EngineLoop.Reset();
 		Game.Start("tutorial");
 		TestGame.Do("wait 3");
-		Assert.Equal("tutorial", SceneManager.GetActiveScene().name);
+		Assert.Equal("tutorial", Scene());
 		Assert.Equal("Jord", Text("Canvas/InfoPlayer/Name"));
 		foreach (string step in new[] { "move", "atk", "jump", "skill", "sp", "time" })
 		{

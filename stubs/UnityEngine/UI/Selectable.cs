@@ -52,9 +52,7 @@ namespace UnityEngine.UI
 
 	public class Slider : Selectable
 	{
-		float m_MinValue, m_MaxValue = 1f, m_Value;
-		public float minValue { get { return m_MinValue; } set { m_MinValue = value; this.value = m_Value; } }
-		public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; this.value = m_Value; } }
-		public float value { get { return m_Value; } set { m_Value = value < m_MinValue ? m_MinValue : value > m_MaxValue ? m_MaxValue : value; } }
+		float m_Value;
+		public float value { get { return m_Value; } set { m_Value = value < 0f ? 0f : value > 1f ? 1f : value; } }
 	}
 }

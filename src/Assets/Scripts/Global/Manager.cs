@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using MiniJSON;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -64,10 +63,6 @@ public class Manager : MonoBehaviour
     void LoadMaps()
     {
         Dictionary<string, object> dict = Data.dict_map;
-        if (dict == null)
-        {
-            dict = Json.Deserialize(Resources.Load<TextAsset>("Torvania/data/maps").text) as Dictionary<string, object>;
-        }
         listEnemy = new List<Enemy>();
         foreach (object o in dict["enemy"] as List<object>)
         {

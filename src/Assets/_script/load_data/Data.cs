@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
-using System.Text;
+using MiniJSON;
 
 //the game's data: the catalogues read by InitGameData and the save (dict_data, the parsed dat.dat)
 //save: {"general":{diamond,gold,energy,id,warehouse:[item]}, "<heroid>":[{character:{unlock,selected,charid,level,exp}},{item:[item]},{mission_c:[{normal:[m]},{hard:[m]},{legend:[m]}]}]}
@@ -112,9 +111,7 @@ public static class Data
 		if(dict_data == null){
 			return;
 		}
-		StringBuilder sb = new StringBuilder();
-		WriteJson(sb, dict_data);
-		File.WriteAllText(Application.persistentDataPath + "/dat.dat", new WriteHandler().Encrypt(sb.ToString()));
+		File.WriteAllText(Application.persistentDataPath + "/dat.dat", new WriteHandler().Encrypt(Json.Serialize(dict_data)));
 	}
 	
 	//the element of the hero's list that holds the key (character, item or mission_c)
@@ -157,53 +154,5 @@ public static class Data
 			}
 		}
 		return (max + 1).ToString();
-	}
-	
-	private static void WriteJson(StringBuilder sb, object o){
-		if(o == null){
-			sb.Append("null");
-		} else if(o is string){
-			sb.Append('"');
-			foreach(char c in (string)o){
-				if(c == '"' || c == '\\'){
-					sb.Append('\\').Append(c);
-				} else if(c < ' '){
-					sb.Append("\\u").Append(((int)c).ToString("x4"));
-				} else {
-					sb.Append(c);
-				}
-			}
-			sb.Append('"');
-		} else if(o is bool){
-			sb.Append((bool)o ? "true" : "false");
-		} else if(o is Dictionary<string,object>){
-			sb.Append('{');
-			bool first = true;
-			foreach(KeyValuePair<string,object> kv in (Dictionary<string,object>)o){
-				if(!first){
-					sb.Append(',');
-				}
-				first = false;
-				WriteJson(sb, kv.Key);
-				sb.Append(':');
-				WriteJson(sb, kv.Value);
-			}
-			sb.Append('}');
-		} else if(o is IList){
-			sb.Append('[');
-			bool first = true;
-			foreach(object v in (IList)o){
-				if(!first){
-					sb.Append(',');
-				}
-				first = false;
-				WriteJson(sb, v);
-			}
-			sb.Append(']');
-		} else if(o is double || o is float){
-			sb.Append(System.Convert.ToDouble(o).ToString("R", CultureInfo.InvariantCulture));
-		} else {
-			sb.Append(System.Convert.ToString(o, CultureInfo.InvariantCulture));
-		}
 	}
 }
