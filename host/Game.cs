@@ -49,7 +49,7 @@ public static class Game
 			case "show": return Show();
 			case "tap": case "down": case "up": case "enter": case "exit":
 				GameObject go = Find(arg);
-				if (go == null) return "no object " + arg + "\n";
+				if (go == null || !go.activeInHierarchy) return "no object shown at " + arg + "\n";
 				Press(parts[0], go);
 				EngineLoop.Step();
 				return null;

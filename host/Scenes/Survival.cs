@@ -17,7 +17,6 @@ public static partial class Scenes
 		Build.Button("Support", sm.uiControll.transform, sm.HeroSupport, "Support");
 
 		sm.starPanel = StarAndPause(canvas, sm.BtnStar, sm.PauseGame);
-		Build.Label("Mission", sm.starPanel.transform, Manager.Instance.currentMission.des);
 		sm.pausepanel = PausePanel(canvas, sm.ResumeGame, sm.Restartgame, sm.Home);
 
 		// ResultSurvival: stage clear (0 title, 1 the cards, 2 the buttons, 3 the pick effect) and game over.

@@ -160,7 +160,7 @@ public static partial class Scenes
 		for (int i = 0; i < 5; i++)
 		{
 			Toggle t = Build.Toggle((i + 1).ToString(), level, ui.ToggleMap, group, "MAP " + (i + 1));
-			Build.Button("Lock", t.transform, ui.LockMapChallenge, "LOCKED");
+			t.gameObject.AddComponent<Covered>().by = Build.Button("Lock", t.transform, ui.LockMapChallenge, "LOCKED").gameObject;
 			maps[i] = t.gameObject;
 		}
 		Build.Button("Play", survival, ui.PlaySurvival, "PLAY").gameObject.SetActive(false);

@@ -188,6 +188,7 @@ public class CombatTests
 	public void Equipment_FromTheHubShowsOnTheHero_StatsAndItemSupportsMakeHpDamageAndSpeed()
 	{
 		TestGame.Start("ChooseHero");
+		Data.SaveMissionComplete("map2", "2-1", 0, "normal");
 		TestGame.Do("tap Canvas/ButtonNext", "wait 0.5", "tap Canvas/PanelChooseHero/Box/Yes", "wait 0.5",
 			"tap Panel/Menu/Upgrade", "wait 2", "tap Panel/Upgrade/Inventory/Tabs/ToggleWeapon",
 			"tap Panel/Upgrade/Inventory/Scroll/Viewport/Content/9", "tap Panel/Upgrade/Detail/Equip", "wait 0.5",

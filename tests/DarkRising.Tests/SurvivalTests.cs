@@ -10,10 +10,11 @@ public class SurvivalTests
 	const string Cards = "Canvas/Result/StageClear/Cards/";
 
 
-	// A new player's jord in the hub, its survival panel open.
+	// A player's jord who has cleared map 1 of the campaign (its survival map opens), in the hub, its survival panel open.
 	static void Hub()
 	{
 		TestGame.Start("ChooseHero");
+		Data.SaveMissionComplete("map2", "2-1", 0, "normal");
 		TestGame.Do("tap Canvas/ButtonNext", "wait 0.5", "tap Canvas/PanelChooseHero/Box/Yes", "wait 0.5", "tap Panel/Menu/Survival", "wait 2");
 	}
 
@@ -71,6 +72,9 @@ public class SurvivalTests
 		{
 			Manager.Instance.reward = type[0];
 			Manager.Instance.LoadingScene("survival");
+			TestGame.Do("wait 3");
+			ObServerDispatcher.ObServer.Instance.PostEvent(EventID.result_victory, null, null);
+			TestGame.Do("wait 5");
 			int items = Data.GetWarehouse().Count;
 			TestGame.Do("tap " + Cards + "1", "wait 3");
 			Dictionary<string, object> taken = Data.GetWarehouse()[items];
