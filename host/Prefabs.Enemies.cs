@@ -32,7 +32,7 @@ public static partial class Prefabs
 		Foe("colum", Ground, (r, e) =>
 		{
 			Colum c = Script<Colum>(r, e);
-			c.distanceMax = 2.5f; c.distanceMin = 1.5f; c.posShoot = Muzzle(e);
+			c.distanceMax = 1.8f; c.distanceMin = 1.5f; c.posShoot = Muzzle(e);   // it stops in the hero's reach (its data distance)
 			Strike<SwordEnemyForce>(e, 3f, -1, "attack");
 		});
 		Foe("fish", Ground, (r, e) =>
@@ -40,14 +40,16 @@ public static partial class Prefabs
 			r.GetComponent<BoxCollider2D>().size = new Vector2(3, 2);   // its body bites: a touch hurts the hero
 			Build.Fields(Script<FishTakeDamage>(r, e), "fishManager", Script<Fish>(r, e));
 		});
-		// the dragon breathes its fire (a hitbox shown while it attacks) from in front of the hero
+		// the dragon stops 3 to 5 units right of the hero and breathes its fire at it (a hitbox reaching 5 units to its left),
+		// shown from 1 s into its attack to the end of that animation, which lasts 2 s
 		Foe("nagul", Ground, (r, e) =>
 		{
 			DragonManager d = Script<DragonManager>(r, e);
 			d.distanceMax = 3;
+			e.ske.state.Durations = new System.Collections.Generic.Dictionary<string, float> { { "attack", 2 } };
 			d.fire = Build.Make("Fire", e.ske.transform, false);
 			d.fire.tag = "Enemy";
-			Box(d.fire, 4, 2, true);
+			Box(d.fire, 5, 2, true).offset = new Vector2(-2.5f, 0);
 			d.fire.AddComponent<SwordEnemy>().enemyManager = e;
 		});
 		Foe("chaylungtung", Ground, (r, e) => Script<ChayLungTung>(r, e));

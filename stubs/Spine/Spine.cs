@@ -1,5 +1,6 @@
 // Stand-in for the Spine runtime (spine-csharp, a licensed library that isn't here, nor the skeleton data): track
-// entries, animation state and skeleton record what is asked; every animation lasts one second.
+// entries, animation state and skeleton record what is asked; every animation lasts one second unless the host gives
+// a skeleton's state the length of one of its animations (Durations).
 using System;
 using System.Collections.Generic;
 
@@ -62,6 +63,7 @@ namespace Spine
 		internal const float Epsilon = 1e-4f;      // so that 60 frames of 1/60 s make one second despite float sums
 		internal object owner;
 		readonly List<TrackEntry> tracks = new List<TrackEntry>();
+		public Dictionary<string, float> Durations; // stand-in only: the skeleton data's lengths that aren't one second
 
 		public event TrackEntryDelegate Start;
 
@@ -73,7 +75,7 @@ namespace Spine
 		// Replaces the track's current entry and its queue.
 		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			TrackEntry entry = new TrackEntry(trackIndex, animationName, loop);
+			TrackEntry entry = NewEntry(trackIndex, animationName, loop);
 			SetCurrent(trackIndex, entry);
 			return entry;
 		}
@@ -84,13 +86,20 @@ namespace Spine
 		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
 			TrackEntry last = GetCurrent(trackIndex);
-			TrackEntry entry = new TrackEntry(trackIndex, animationName, loop);
+			TrackEntry entry = NewEntry(trackIndex, animationName, loop);
 			if (last == null) { SetCurrent(trackIndex, entry); return entry; }
 			while (last.next != null) last = last.next;
 			float d = last.AnimationEnd;
 			float end = last.Loop && d > 0f ? d * (1 + (int)(last.TrackTime / d)) : Math.Max(d, last.TrackTime);
 			entry.startAt = end + delay;
 			last.next = entry;
+			return entry;
+		}
+
+		TrackEntry NewEntry(int trackIndex, string animationName, bool loop)
+		{
+			TrackEntry entry = new TrackEntry(trackIndex, animationName, loop);
+			if (Durations != null && Durations.TryGetValue(animationName, out float d)) entry.Animation.Duration = d;
 			return entry;
 		}
 
@@ -126,7 +135,7 @@ namespace Spine
 			if (s == null) s = new AnimationState();
 			else if (s.owner != null && !ReferenceEquals(s.owner, holder))
 			{
-				AnimationState copy = new AnimationState();
+				AnimationState copy = new AnimationState { Durations = s.Durations };
 				foreach (TrackEntry e in s.tracks) if (e != null) copy.SetAnimation(e.TrackIndex, e.Animation.Name, e.Loop);
 				s = copy;
 			}

@@ -1,4 +1,5 @@
 using System;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -69,6 +70,25 @@ public class EnemyTests
 		Assert.InRange(Vector3.Distance(e.transform.position, MainController.Instance.transform.position), 2.5f, 6.5f);
 		Assert.True(HeroHp <= hp - e.GetComponent<EnemyManager>().damage);
 		Assert.True(GameObject.Find("PoolingSystem").transform.Find(projectile).childCount > 0 || Game.Find(projectile) != null);
+		TestGame.NoErrors();
+	}
+
+	// The dragon's fire shows from 1 s into its attack (2 s long) and burns the hero 3 to 5 units away; the colum strikes
+	// from where the hero's sword (2.25 units) reaches it.
+	[Theory]
+	[InlineData("nagul", 5.1f)]
+	[InlineData("colum", 2.2f)]
+	public void FoeAttacksFromItsDistanceAndHurtsTheHero(string name, float reach)
+	{
+		GameObject e = Play(name);
+		SkeletonAnimation ske = e.GetComponent<EnemyManager>().ske;
+		e.transform.position = new Vector3(MainController.Instance.transform.position.x + 6, e.transform.position.y, 0);
+		int hp = HeroHp;
+		TestGame.Do("wait 12");
+		Assert.True(HeroHp < hp);
+		do EngineLoop.Step(); while (ske.AnimationName == "attack");
+		do EngineLoop.Step(); while (ske.AnimationName != "attack");
+		Assert.InRange(Math.Abs(e.transform.position.x - MainController.Instance.transform.position.x), 0.5f, reach);
 		TestGame.NoErrors();
 	}
 
