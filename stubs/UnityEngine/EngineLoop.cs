@@ -119,14 +119,14 @@ namespace UnityEngine
 
         public static List<GameObject> Roots() => objects.Where(o => !o.destroyed && !o.IsAsset && o.transform.parent == null).ToList();
 
-        // Stand-in only: an object by name or path ("A/B/C"; a leading "/" means A is a root), inactive ones too if asked.
-        public static GameObject Find(string path, bool includeInactive = true)
+        // An active object by name or path ("A/B/C"; a leading "/" means A is a root).
+        internal static GameObject Find(string path)
         {
             bool rooted = path.StartsWith("/");
             string[] parts = path.Trim('/').Split('/');
             foreach (GameObject o in objects)
             {
-                if (o.destroyed || o.IsAsset || (!includeInactive && !o.activeInHierarchy)) continue;
+                if (o.destroyed || !o.activeInHierarchy) continue;
                 Transform t = o.transform;
                 int i = parts.Length - 1;
                 while (i >= 0 && t != null && t.gameObject.name == parts[i]) { t = t.parent; i--; }

@@ -32,7 +32,6 @@ namespace UnityEngine
         public bool activeInHierarchy => ActiveInTree && !IsAsset;
         internal bool ActiveInTree => active && (t.parent == null || t.parent.gameObject.ActiveInTree);
         internal bool IsAsset => asset || (t.parent != null && t.parent.gameObject.IsAsset);
-        public bool CompareTag(string tag) => this.tag == tag;
 
         public void SetActive(bool value)
         {
@@ -76,25 +75,20 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            T[] all = GetComponentsInChildren<T>(includeInactive);
-            return all.Length > 0 ? all[0] : GetComponent<T>();
-        }
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        // The first on this object or an active child, else (engine-side) made on this object.
+        public T GetComponentInChildren<T>()
         {
             var list = new List<T>();
-            Collect(this, list, includeInactive);
-            return list.ToArray();
+            Collect(this, list);
+            return list.Count > 0 ? list[0] : GetComponent<T>();
         }
-        static void Collect<T>(GameObject g, List<T> list, bool includeInactive)
+        static void Collect<T>(GameObject g, List<T> list)
         {
-            if (!includeInactive && !g.ActiveInTree) return;
+            if (!g.ActiveInTree) return;
             list.AddRange(g.GetComponents<T>());
-            foreach (Transform c in g.t) Collect(c.gameObject, list, includeInactive);
+            foreach (Transform c in g.t) Collect(c.gameObject, list);
         }
-        public T GetComponentInParent<T>()
+        internal T GetComponentInParent<T>()
         {
             for (Transform p = t; p != null; p = p.parent)
             {
@@ -120,6 +114,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
         // By name, or by path "A/B/C" (a leading "/" means A is a root). Active objects of the scene only.
-        public static GameObject Find(string name) => EngineLoop.Find(name, false);
+        public static GameObject Find(string name) => EngineLoop.Find(name);
     }
 }

@@ -45,15 +45,6 @@ namespace UnityEngine
     public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
 
-    // A yielded IEnumerator runs as a nested coroutine; this one keeps it waiting while keepWaiting is true.
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Wait { Frame, Seconds, EndOfFrame, Fixed, Other }

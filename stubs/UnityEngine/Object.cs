@@ -30,10 +30,9 @@ namespace UnityEngine
         public override int GetHashCode() => serial;
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null, null);
+        public static T Instantiate<T>(T original) where T : Object => Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-            => Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => Clone(original, null, null, parent);
+            => Clone(original, position, rotation);
 
         public static void Destroy(Object obj) { if (!IsNull(obj)) EngineLoop.destroyQueue.Add(obj); }
 
@@ -45,16 +44,10 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
-        static T Clone<T>(T original, Vector3? position, Quaternion? rotation, Transform parent) where T : Object
+        static T Clone<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source == null)
-            {
-                var copy = (Object)MemberwiseCloneOf(original);
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
             using (EngineLoop.Loading())
             {
                 var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -63,15 +56,11 @@ namespace UnityEngine
                     if (pair.Key is Component c && !(c is Transform))
                         CopyFields(c, pair.Value, c.GetType(), map, 0);
                 root.name = source.name + "(Clone)";
-                if (parent != null) root.transform.SetParent(parent, false);
                 if (position.HasValue) root.transform.position = position.Value;
                 if (rotation.HasValue) root.transform.rotation = rotation.Value;
                 return (T)map[original];
             }
         }
-
-        static object MemberwiseCloneOf(object o)
-            => typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, null);
 
         static GameObject CloneTree(GameObject src, Dictionary<object, object> map)
         {

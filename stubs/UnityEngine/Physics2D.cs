@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         public bool isTrigger;
         public Vector2 offset;
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
+        public Rigidbody2D attachedRigidbody => gameObject.GetComponentInParent<Rigidbody2D>();
     }
 
     public class BoxCollider2D : Collider2D

@@ -25,9 +25,9 @@ namespace UnityEngine
                 o = prefab == null || type == typeof(GameObject) ? prefab : prefab.Existing(type);
             }
             else if (type == typeof(TextAsset)) o = Text(path);
-            else if (type == typeof(Sprite) || type == typeof(AudioClip) || type == typeof(Object))
+            else if (type == typeof(Sprite) || type == typeof(AudioClip))
             {
-                o = (Object)Activator.CreateInstance(type == typeof(Object) ? typeof(Sprite) : type);
+                o = (Object)Activator.CreateInstance(type);
                 o.name = path;
             }
             if (o == null) { Console.Error.WriteLine($"Resources.Load<{type.Name}>: nothing at \"{path}\""); return null; }
