@@ -1,13 +1,5 @@
-public class glove
+public class glove : equipment
 {
-	public string hero;
-	public string itemid;
-	public string itemname;
-	public string itemdesc;
-	public int def;
-	public int defplus;
-	public int hp;
-	public int hpplus;
 	public int atk;
 	public int atkplus;
 }

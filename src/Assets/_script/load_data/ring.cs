@@ -1,11 +1,3 @@
-public class ring
+public class ring : equipment
 {
-	public string hero;
-	public string itemid;
-	public string itemname;
-	public string itemdesc;
-	public int def;
-	public int defplus;
-	public int hp;
-	public int hpplus;
 }
