@@ -14,7 +14,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
 
         // Center and half extents in the world: position + offset, size scaled by |localScale|.
         internal void Box(out Vector2 center, out Vector2 half)

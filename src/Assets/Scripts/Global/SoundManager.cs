@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 //plays the game's sounds (audioSound) and music (audioMusic); one instance lives across the scenes.
@@ -15,7 +14,6 @@ public class SoundManager : MonoBehaviour
     public AudioClip coin;
     public bool soundOff;
     public bool musicOff;
-    private Dictionary<string, AudioClip> clips = new Dictionary<string, AudioClip>();
 
     void Awake()
     {
@@ -49,13 +47,7 @@ public class SoundManager : MonoBehaviour
 
     AudioClip GetClip(string name)
     {
-        AudioClip clip;
-        if (!clips.TryGetValue(name, out clip))
-        {
-            clip = Resources.Load<AudioClip>("Sound/" + name);
-            clips[name] = clip;
-        }
-        return clip;
+        return Resources.Load<AudioClip>("Sound/" + name);
     }
 
     public void PlayAudio(Sound sound)
