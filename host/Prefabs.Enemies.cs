@@ -172,7 +172,8 @@ public static partial class Prefabs
 		});
 
 		// the projectiles (PoolingSystem.SpawnArrow), thrown by their Rigidbody2D
-		foreach (string name in new[] { "Arrow", "BulletWarlock" }) Shot<Arrow>(name, 0.3f);
+		Shot<Arrow>("Arrow", 0.3f);
+		Shot<Arrow>("BulletWarlock", 0);   // the warlock's slow shot (AddForce(dir * 100)) flies straight to the hero
 		foreach (string name in new[] { "BulletBat", "BulletPhuThuy" }) Shot<BulletBat>(name, 0);
 		Shot<BulletBat>("BulletBoss4", 1);
 		foreach (string name in new[] { "BulletBoss2", "BulletBoss2Rain" }) Shot<BulletBoss2>(name, 0);

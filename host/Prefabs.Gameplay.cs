@@ -25,12 +25,14 @@ public static partial class Prefabs
 		Resources.RegisterPrefab("Syvaza/Gameplay/coin", root =>
 		{
 			root.AddComponent<Rigidbody2D>();
+			Lands(root, -0.25f);
 			root.AddComponent<SpriteRenderer>();
 			root.AddComponent<CoinDrop>();
 		});
 		Resources.RegisterPrefab("Syvaza/Gameplay/item", root =>
 		{
 			root.AddComponent<Rigidbody2D>();
+			Lands(root, -0.25f);
 			ItemDrop drop = root.AddComponent<ItemDrop>();
 			GameObject item = Build.Make("Item", root.transform);
 			item.AddComponent<SpriteRenderer>();
@@ -55,6 +57,7 @@ public static partial class Prefabs
 		GiftVideo video = gift.AddComponent<GiftVideo>();
 		Rigidbody2D rig = gift.AddComponent<Rigidbody2D>();
 		rig.bodyType = RigidbodyType2D.Kinematic;
+		Lands(gift, -0.25f);
 		Transform canvas = Build.Make("Canvas", gift.transform).transform;
 		GameObject watch = Build.Button("Watch", canvas, video.WatchVideo, "Watch a video for a gift").gameObject;
 		watch.SetActive(false);

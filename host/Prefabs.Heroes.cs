@@ -20,9 +20,9 @@ public static partial class Prefabs
 		}
 	}
 
-	// The hero: its body (Rigidbody2D moved by HeroBody; a jump of 600 pushes it up at 12 units/s and it weighs three
-	// times the ground's gravity: jumps of about 2.4 units), skeleton, foot on the ground, MainController with its
-	// animations, and its weapon's hitbox.
+	// The hero: its body (Rigidbody2D moved by GroundBody; a jump of 600 pushes it up at 12 units/s and it weighs three
+	// times the ground's gravity: jumps of about 2.4 units), skeleton (its hurt animations hit and hit2 last 0.5 s), foot
+	// on the ground, MainController with its animations, and its weapon's hitbox.
 	static void Hero(GameObject root, int h)
 	{
 		root.tag = "Player";
@@ -31,11 +31,10 @@ public static partial class Prefabs
 		rig.gravityScale = 3;
 		SkeletonAnimation skeleton = Build.Make("Skeleton", root.transform).AddComponent<SkeletonAnimation>();
 		skeleton.AnimationName = "idle";
-		GameObject foot = Build.Make("Foot", root.transform);
-		foot.transform.localPosition = new Vector3(0, -1, 0);
+		skeleton.state.Durations = new System.Collections.Generic.Dictionary<string, float> { { "hit", 0.5f }, { "hit2", 0.5f } };
+		GameObject foot = Lands(root, -1);
 
 		MainController c = root.AddComponent<MainController>();
-		root.AddComponent<HeroBody>().foot = foot.transform;
 		c.skeleton = skeleton;
 		c.rig = rig;
 		c.foot = foot;
@@ -66,6 +65,15 @@ public static partial class Prefabs
 		s.atk1 = "attack1"; s.atk2 = "attack2"; s.atk3 = "attack3"; s.atk4 = "attack4";
 		s.skill1 = "skill1"; s.skill2 = "skill2"; s.skill3 = "skill3";
 		Hitbox(ske, "attack1", "attack2", "attack3", "attack4", "skill1", "skill2", "skill3");
+	}
+
+	// A body that falls and lands on the ground (GroundBody; after its Rigidbody2D), its foot y units under it.
+	static GameObject Lands(GameObject root, float y)
+	{
+		GameObject foot = Build.Make("Foot", root.transform);
+		foot.transform.localPosition = new Vector3(0, y, 0);
+		root.AddComponent<GroundBody>().foot = foot.transform;
+		return foot;
 	}
 
 	// The weapon's hitbox: Sword with its trigger box, on while the skeleton strikes.
@@ -103,12 +111,13 @@ public class SpineHitbox : MonoBehaviour
 	}
 }
 
-// Stand-in for the 2D physics engine's motion of a hero's body (the stand-in engine has no forces, no gravity, no
-// collisions). As Flight does for thrown bodies: a force added to its Rigidbody2D (the stand-in's AddForce adds it to the
-// velocity; a velocity set in the same step counts with it) pushes for one physics step, force x 0.02 s / mass
-// (ForceMode2D.Force). Unless kinematic, the body falls with its gravityScale, lands on the ground collider under its
-// foot, and the ground's friction (0.4) stops its sliding there.
-public class HeroBody : MonoBehaviour
+// Stand-in for the 2D physics engine's motion of a body on the ground (a hero, a coin, an item, the bat's gift; the
+// stand-in engine has no forces, no gravity, no collisions). As Flight does for thrown bodies: a force added to its
+// Rigidbody2D (the stand-in's AddForce adds it to the velocity; a velocity set in the same step counts with it) pushes
+// for one physics step, force x 0.02 s / mass (ForceMode2D.Force). Unless kinematic, the body falls with its
+// gravityScale, lands on the ground collider under its foot, and the ground's friction (0.4) stops its sliding there.
+// The level's edge walls stop a hero at its minX and maxX.
+public class GroundBody : MonoBehaviour
 {
 	public Transform foot;
 	Rigidbody2D body;
@@ -133,6 +142,13 @@ public class HeroBody : MonoBehaviour
 			velocity = new Vector2(Mathf.MoveTowards(velocity.x, 0, 0.4f * g * dt), 0);
 		}
 		if (!body.isKinematic) transform.position += new Vector3(velocity.x * dt, dy, 0);
+		CharacterController hero = GetComponent<CharacterController>();
+		Vector3 p = transform.localPosition;
+		if (hero != null && (p.x < hero.minX || p.x > hero.maxX))
+		{
+			transform.localPosition = new Vector3(Mathf.Clamp(p.x, hero.minX, hero.maxX), p.y, p.z);
+			velocity.x = 0;
+		}
 		body.velocity = velocity;
 	}
 }

@@ -1,5 +1,5 @@
-// Prefabs: the menus' item of the hub's warehouse (Torvania/prefabs/itemInventory): its icon Image and Button,
-// ItemInventory, child 0 the level badge and child 1 the border of the item picked.
+// Prefabs: the menus' item of the hub's warehouse (Torvania/prefabs/itemInventory): its icon Image and Button
+// (UIUpgradeManager adds its ItemInventory), child 0 the level badge and child 1 the border of the item picked.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,7 +11,6 @@ public static partial class Prefabs
 		{
 			root.AddComponent<Image>();
 			root.AddComponent<Button>();
-			root.AddComponent<ItemInventory>();
 			Build.Make("Level", root.transform).AddComponent<Image>();
 			Build.Make("Picked", root.transform).AddComponent<Image>().enabled = false;
 		});

@@ -51,6 +51,7 @@ public static partial class Scenes
 		Build.Button("Music", box, ui.Setting_MusicButton);
 		Build.Effect("Credit", box, "CREDITS");
 		Build.Button("Close", box, ui.Setting_Close, "CLOSE");
+		Build.Button("Fanpage", box, ui.FanpageFB, "FANPAGE");
 		Build.Button("Credits", ui.panelSetting, null, "DARK RISING").gameObject.SetActive(false);
 		ui.panelYesNo = Build.Dialog("YesNo", panel, "SHOP", "", "Yes", "No", null, null).transform;
 		GameObject ads = Build.Label("AnyRemoveAds", panel, "Any purchase removes the ads").gameObject;

@@ -209,7 +209,7 @@ public class CampaignTests
 	}
 
 	// Where an enemy dies: an item of the mission at 1 % (each one once), 1 to 4 coins at 80 %; a boss: every item left
-	// at 50 %. Within 1 of the hero a coin adds its value, an item shows its name.
+	// at 50 %. They fall to the ground; within 1 of the hero a coin adds its value, an item shows its name.
 	[Fact]
 	public void Drops_CoinsAndItemsByTheirChancesPickedUpNearTheHero()
 	{
@@ -239,10 +239,10 @@ public class CampaignTests
 		Assert.Empty(game.listItemDrop);
 		Assert.Equal(2, game.listItemTake.Count);
 
-		Vector3 hero = MainController.Instance.transform.position;
-		PoolingSystem.instance.SpawnArrow(hero, "coin").GetComponent<CoinDrop>().coinValue = 7;
-		PoolingSystem.instance.SpawnArrow(hero, "item").GetComponent<ItemDrop>().Init("ring", "ring1");
-		TestGame.Do("wait 0.1");
+		Vector3 above = MainController.Instance.transform.position + new Vector3(0, 1.5f, 0);   // where a bat dies
+		PoolingSystem.instance.SpawnArrow(above, "coin").GetComponent<CoinDrop>().coinValue = 7;
+		PoolingSystem.instance.SpawnArrow(above, "item").GetComponent<ItemDrop>().Init("ring", "ring1");
+		TestGame.Do("wait 1");
 		Assert.Equal(7, GameManager.coinValueDrop);
 		Assert.Equal("Bone Ring", Text("Canvas/ItemDrop/Name"));
 		TestGame.NoErrors();

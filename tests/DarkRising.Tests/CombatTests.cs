@@ -167,16 +167,30 @@ public class CombatTests
 		TestGame.NoErrors();
 	}
 
-	// A tap during an attack queues the next one of the four; a tap after it starts over. In the air, a tap strikes
-	// hovering, a second one strikes again, then the hero falls striking.
+	// A blow that throws the hero back stops at the level's left end, on the ground.
+	[Fact]
+	public void ThrownBack_StopsAtTheLevelsEndOnTheGround()
+	{
+		Play();
+		Hero.transform.position = new Vector3(Hero.minX + 0.1f, 0, 0);
+		Hero.SendMessage("HitForce", 100);
+		TestGame.Do("wait 1");
+		Assert.Equal(Hero.minX, X);
+		Assert.Equal(0, Hero.transform.position.y, 2);
+		TestGame.NoErrors();
+	}
+
+	// A tap during an attack queues the next one of the four; a tap after it starts over; a tap during a skill does
+	// nothing. In the air, a tap strikes hovering, a second one strikes again, then the hero falls striking.
 	[Theory]
 	[InlineData("tap, wait 1.5, tap, wait 2", "attack1 idle attack1 idle")]
+	[InlineData("skill, wait 0.3, tap, wait 2, tap, wait 1.5", "skill1 idle attack1 idle")]
 	[InlineData("jump, wait 0.3, tap, wait 2.5", "jump jumpattack1 jumpattack3 idle")]
 	[InlineData("jump, wait 0.3, tap, wait 0.5, tap, wait 3", "jump jumpattack1 jumpattack2 jumpattack3 idle")]
 	public void ComboOrder(string input, string animations)
 	{
 		Play();
-		string[] commands = input.Replace("tap", "tap " + UI + "Attack").Replace("jump", "down " + UI + "Jump").Split(", ");
+		string[] commands = input.Replace("tap", "tap " + UI + "Attack").Replace("jump", "down " + UI + "Jump").Replace("skill", "down " + UI + "skill1").Split(", ");
 		Assert.Equal("idle " + animations, string.Join(" ", Watch(out _, commands)));
 		TestGame.NoErrors();
 	}

@@ -61,6 +61,7 @@ public class EnemyTests
 	[Theory]
 	[InlineData("archer", "Arrow")]
 	[InlineData("bat", "BulletBat")]
+	[InlineData("warlock", "BulletWarlock")]
 	public void ShooterKeepsItsDistanceAndItsProjectilesHurtTheHero(string name, string projectile)
 	{
 		GameObject e = Play(name);

@@ -73,6 +73,7 @@ public class MenuTests
 		TestGame.Do("tap Panel/Menu/Setting", "tap Panel/Setting/Box/Sound", "tap Panel/Setting/Box/Music");
 		Assert.True(SoundManager.Instance.audioSound.mute && SoundManager.Instance.audioMusic.mute);
 		Assert.Equal(new[] { 1, 1 }, new[] { PlayerPrefs.GetInt("sound"), PlayerPrefs.GetInt("music") });
+		Assert.Contains("OpenURL: https://fanpage.example/game", Logged("tap Panel/Setting/Box/Fanpage"));
 		TestGame.Do("tap Panel/Setting/Box/Sound", "tap Panel/Setting/Box/Close");
 		Assert.False(SoundManager.Instance.audioSound.mute);
 		Assert.Equal(2, PlayerPrefs.GetInt("sound"));

@@ -845,7 +845,7 @@ public abstract class CharacterController :MonoBehaviour
 	}
 	public void combo()
 	{
-		if (!isDie && !isTransform)
+		if (!isDie && !isTransform && !isSkilling)
 		{
 			if (isJumping)
 			{
