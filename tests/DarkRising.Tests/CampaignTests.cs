@@ -239,6 +239,7 @@ public class CampaignTests
 		Assert.Empty(game.listItemDrop);
 		Assert.Equal(2, game.listItemTake.Count);
 
+		EngineLoop.Roots().FindAll(o => o.name == "coin").ForEach(o => o.SetActive(false));   // back to the pool
 		Vector3 above = MainController.Instance.transform.position + new Vector3(0, 1.5f, 0);   // where a bat dies
 		PoolingSystem.instance.SpawnArrow(above, "coin").GetComponent<CoinDrop>().coinValue = 7;
 		PoolingSystem.instance.SpawnArrow(above, "item").GetComponent<ItemDrop>().Init("ring", "ring1");
