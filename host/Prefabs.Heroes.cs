@@ -32,9 +32,9 @@ public static partial class Prefabs
 		SkeletonAnimation skeleton = Build.Make("Skeleton", root.transform).AddComponent<SkeletonAnimation>();
 		skeleton.AnimationName = "idle";
 		skeleton.state.Durations = new System.Collections.Generic.Dictionary<string, float> { { "hit", 0.5f }, { "hit2", 0.5f } };
-		GameObject foot = Lands(root, -1);
 
 		MainController c = root.AddComponent<MainController>();
+		GameObject foot = Lands(root, -1);
 		c.skeleton = skeleton;
 		c.rig = rig;
 		c.foot = foot;
@@ -121,11 +121,13 @@ public class GroundBody : MonoBehaviour
 {
 	public Transform foot;
 	Rigidbody2D body;
+	CharacterController hero;
 	Vector2 velocity;
 
 	void Awake()
 	{
 		body = GetComponent<Rigidbody2D>();
+		hero = GetComponent<CharacterController>();
 	}
 
 	void FixedUpdate()
@@ -142,7 +144,6 @@ public class GroundBody : MonoBehaviour
 			velocity = new Vector2(Mathf.MoveTowards(velocity.x, 0, 0.4f * g * dt), 0);
 		}
 		if (!body.isKinematic) transform.position += new Vector3(velocity.x * dt, dy, 0);
-		CharacterController hero = GetComponent<CharacterController>();
 		Vector3 p = transform.localPosition;
 		if (hero != null && (p.x < hero.minX || p.x > hero.maxX))
 		{
