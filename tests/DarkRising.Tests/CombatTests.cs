@@ -167,6 +167,75 @@ public class CombatTests
 		TestGame.NoErrors();
 	}
 
+	// A boss's grab that takes the last hp kills the hero, which lets go of the boss.
+	[Fact]
+	public void BossGrab_KillsAHeroBelow15Percent()
+	{
+		Play();
+		Hero.hp = Hero.fullhp / 10;
+		Hero.SendMessage("HitFollow", new GameObject("Boss"));
+		TestGame.Do("wait 3.5");
+		Assert.True(Hero.isDie);
+		Assert.False(Hero.isFollowBoss);
+		Assert.Equal("die", Hero.skeleton.AnimationName);
+		TestGame.NoErrors();
+	}
+
+	// A blow during the hold attack's first part cuts it; once the hit has played, the attack button's hold (AttackHold1)
+	// starts it again.
+	[Fact]
+	public void HoldAttack_StartsAgainAfterABlowCutIt()
+	{
+		Play();
+		Hero.AttackHold1();
+		Assert.Equal("hold1", Hero.skeleton.AnimationName);
+		Hero.SendMessage("HitForce", 100);
+		TestGame.Do("wait 1.5");
+		Hero.AttackHold1();
+		Assert.Equal("hold1", Hero.skeleton.AnimationName);
+		TestGame.NoErrors();
+	}
+
+	// A key is read in the frame it comes in, whether that frame holds a physics step (5 frames of 6) or not: A and D
+	// start the hero, their release stops it.
+	[Fact]
+	public void Keys_StartAndStopTheHeroInEveryFrame()
+	{
+		Play();
+		for (int i = 0; i < 6; i++)
+		{
+			TestGame.Do("key D");
+			Assert.True(Hero.moveRight);
+			TestGame.Do("wait 0.1");
+			Assert.False(Hero.moveRight);
+		}
+		TestGame.NoErrors();
+	}
+
+	// MonkeyKing's test combo: a click plays its four skills queued, then stand; a click while they play is ignored.
+	[Fact]
+	public void MonkeyKingCombo_AClickWhileItPlaysIsIgnored()
+	{
+		TestGame.Start("ChooseHero");
+		GameObject g = new GameObject("MonkeyKing");
+		test t = g.AddComponent<test>();
+		t.ske = g.AddComponent<Spine.Unity.SkeletonAnimation>();
+		t.skill1 = "skill1"; t.skill2 = "skill2"; t.skill3 = "skill3"; t.skill4 = "skill4"; t.stand = "stand";
+		EngineLoop.Step();
+		Input.Press(KeyCode.Mouse0);
+		EngineLoop.Run(1.5f);
+		Assert.Equal("skill2", t.ske.AnimationName);
+		Input.Press(KeyCode.Mouse0);
+		EngineLoop.Run(1);
+		Assert.Equal("skill3", t.ske.AnimationName);
+		EngineLoop.Run(2.5f);
+		Assert.Equal("stand", t.ske.AnimationName);
+		Input.Press(KeyCode.Mouse0);
+		EngineLoop.Step();
+		Assert.Equal("skill1", t.ske.AnimationName);
+		TestGame.NoErrors();
+	}
+
 	// A blow that throws the hero back stops at the level's left end, on the ground.
 	[Fact]
 	public void ThrownBack_StopsAtTheLevelsEndOnTheGround()

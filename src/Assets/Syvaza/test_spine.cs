@@ -1,7 +1,7 @@
 using UnityEngine;
 using Spine.Unity;
 
-public class testSpine : MonoBehaviour
+public class test_spine : MonoBehaviour
 {
     public SkeletonAnimation ske;
 

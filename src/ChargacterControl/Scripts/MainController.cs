@@ -52,27 +52,31 @@ public class MainController : CharacterController {
                     jumAtk = 1;
                 }
 
+            }
+        }
+	}
 
-                if (Input.GetKeyDown(KeyCode.A)) {
-                    Instance.SetMoveLeft(true);
-                }
-                else if (Input.GetKeyDown(KeyCode.D)) {
-                    Instance.SetMoveLeft(false);
-                }
+	// The keys are read once a frame: a key's down and up last one frame, which a physics step may miss or see twice.
+	void Update () {
+		if (!isDie && !isFollowBoss) {
+            if (Input.GetKeyDown(KeyCode.A)) {
+                Instance.SetMoveLeft(true);
+            }
+            else if (Input.GetKeyDown(KeyCode.D)) {
+                Instance.SetMoveLeft(false);
+            }
 
-                if (Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.D)) {
-                    Instance.StopMoving();
-                }
+            if (Input.GetKeyUp(KeyCode.A) || Input.GetKeyUp(KeyCode.D)) {
+                Instance.StopMoving();
+            }
 
-                if (Input.GetKeyDown(KeyCode.Space))
-                {
-                    skeleton.skeleton.SetAttachment("Mark", listAmor[i]);
-                    i++;
-                    if (i > 4) {
-                        i = 0;
-                    }
+            if (Input.GetKeyDown(KeyCode.Space))
+            {
+                skeleton.skeleton.SetAttachment("Mark", listAmor[i]);
+                i++;
+                if (i > 4) {
+                    i = 0;
                 }
-
             }
         }
 	}

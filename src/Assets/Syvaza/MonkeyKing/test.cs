@@ -43,8 +43,9 @@ public class test : MonoBehaviour
         ske.state.SetAnimation(0, skill1, false);
         ske.state.AddAnimation(0, skill2, false, ske.state.GetCurrent(0).AnimationTime);
         ske.state.AddAnimation(0, skill3, false, ske.state.GetCurrent(0).AnimationTime);
-        ske.state.AddAnimation(0, skill4, false, ske.state.GetCurrent(0).AnimationTime);
+        TrackEntry last = ske.state.AddAnimation(0, skill4, false, ske.state.GetCurrent(0).AnimationTime);
         ske.state.AddAnimation(0, stand, true, ske.state.GetCurrent(0).AnimationTime);
+        yield return new WaitForSpineAnimationComplete(last);
         attack = true;
 
 

@@ -467,7 +467,7 @@ public abstract class CharacterController :MonoBehaviour
 		{
 			temp = temp + (item.hp * Data.heroSelected.hp / 100);
 		}
-        int hpTemp = (int)(temp / (1 - (def * 0.005f / (1 + def * 0.005f))));
+        int hpTemp = (int)(temp / (1 - (def * 0.007f / (1 + def * 0.007f))));
 		hp = hpTemp/2;
         fullhp = hpTemp;
         HP();
@@ -482,6 +482,8 @@ public abstract class CharacterController :MonoBehaviour
 		moveLeft = false;
 		moveRight = false;
 		atk = 1;
+		isHold = false;
+		isFollowBoss = false;
 		skeleton.state.SetAnimation(0, idle, true);
 	}
 
@@ -500,6 +502,8 @@ public abstract class CharacterController :MonoBehaviour
 		moveLeft = false;
 		moveRight = false;
 		atk = 1;
+		isHold = false;
+		isFollowBoss = false;
 		rig.isKinematic = false;
 	}
     #endregion
@@ -776,6 +780,12 @@ public abstract class CharacterController :MonoBehaviour
 			PoolingSystem.instance.RemoveObject(hpPlayer, 0.5f, 30);
 			GameObject blood = PoolingSystem.instance.SpawnBlood(gameObject.gameObject.transform.position);
 			PoolingSystem.instance.RemoveObject(blood, 0.5f, 30);
+			if (hp <= 0)
+			{
+				isDie = true;
+				Die();
+				break;
+			}
 			yield return new WaitForSeconds(1.5f);
 		}
 		isFollowBoss = false;
