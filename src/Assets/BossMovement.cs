@@ -220,7 +220,7 @@ public class BossMovement : MonoBehaviour
         ske.gameObject.transform.localRotation = Quaternion.identity;
         isTransform = true;
         ske.state.SetAnimation(0, jumpAttack, false);
-        Vector3 pos = this.transform.localPosition;
+        Vector3 pos = this.transform.position;
         float jumpTime = 1.4f;
         float hafl = jumpTime / 2;
         for (float t = 0; t < hafl; t += Time.deltaTime * 2)

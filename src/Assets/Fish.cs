@@ -72,7 +72,7 @@ public class Fish : MonoBehaviour
 
     public void FishDead()
     {
-        StopCoroutine(Attack());
+        StopAllCoroutines();
         StartCoroutine(Die());
     }
 

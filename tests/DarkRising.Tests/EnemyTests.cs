@@ -116,7 +116,8 @@ public class EnemyTests
 	[InlineData("nuocdoc")]
 	public void HazardHurtsTheHeroItTouchesAndEnds(string name)
 	{
-		GameObject e = Play(name);
+		GameObject e = TestGame.Play(new[] { name }, before: () => SoundManager.Instance.soundOff = true);
+		Assert.True(e.GetComponent<AudioSource>().mute);   // the sound setting is off
 		Vector3 hero = MainController.Instance.transform.position;
 		e.transform.position = name == "stone" ? new Vector3(hero.x + 6, e.transform.position.y, 0) : new Vector3(hero.x, 8, 0);
 		int hp = HeroHp;
@@ -190,6 +191,98 @@ public class EnemyTests
 		Transform pool = GameObject.Find("PoolingSystem").transform;
 		Assert.True(pool.Find(fired).childCount > 0 || Game.Find(fired) != null);
 		Assert.True(pool.Find(never).childCount == 0 && Game.Find(never) == null);
+		TestGame.NoErrors();
+	}
+
+	// A staggering hit cuts the attack: the dragon breathes no fire while hurt; the bee attacks again afterwards.
+	[Fact]
+	public void StaggeringHitDuringAnAttackEndsThatAttack()
+	{
+		GameObject dragon = Play("nagul");
+		SkeletonAnimation ske = dragon.GetComponent<EnemyManager>().ske;
+		GameObject fire = dragon.GetComponent<DragonManager>().fire;
+		do EngineLoop.Step(); while (ske.AnimationName != "attack");
+		TestGame.Do("wait 0.5");
+		Seed(r => r.Next(0, 100) >= 8 && r.Next(0, 100) < 20);   // no crit, a stagger
+		dragon.SendMessage("Hit", 1f);
+		Assert.Equal("hit", ske.AnimationName);
+		for (int i = 0; i < 55; i++)
+		{
+			EngineLoop.Step();
+			Assert.False(fire.activeSelf);
+		}
+
+		GameObject bee = Play("beeson");
+		ske = bee.GetComponent<EnemyManager>().ske;
+		do EngineLoop.Step(); while (ske.AnimationName != "attack");
+		Seed(r => r.Next(0, 100) >= 8);
+		bee.SendMessage("Hit", 1f);
+		Assert.Equal("hit", ske.AnimationName);
+		for (int i = 0; i < 600 && ske.AnimationName != "attack"; i++) EngineLoop.Step();
+		Assert.Equal("attack", ske.AnimationName);
+		TestGame.NoErrors();
+	}
+
+	// A hit while the hurt animation plays neither hurts nor stuns again.
+	[Fact]
+	public void HitDuringTheHurtAnimationDoesNotStunAgain()
+	{
+		GameObject e = Play("alienjump");
+		EnemyManager m = e.GetComponent<EnemyManager>();
+		TestGame.Do("wait 1");
+		Seed(r => r.Next(0, 100) >= 8 && r.Next(0, 100) < 20);   // no crit, a stun
+		e.SendMessage("Hit", 1f);
+		Assert.Equal("hit", m.ske.AnimationName);
+		TestGame.Do("wait 0.5");
+		float health = m.health;
+		Seed(r => r.Next(0, 100) < 20);
+		e.SendMessage("Hit", 1f);
+		Assert.Equal(health, m.health);
+		TestGame.Do("wait 0.6");
+		Assert.NotEqual("hit", m.ske.AnimationName);
+		TestGame.NoErrors();
+	}
+
+	[Fact]
+	public void AlienRunsOnInALoopAfterItsJump()
+	{
+		GameObject e = Play("alienjump");
+		AlienJump a = e.GetComponent<AlienJump>();
+		do EngineLoop.Step(); while (!a.isJumping);
+		do EngineLoop.Step(); while (a.isJumping);
+		Assert.Equal("run", a.enemyManager.ske.AnimationName);
+		Assert.True(a.enemyManager.ske.state.GetCurrent(0).Loop);
+	}
+
+	[Fact]
+	public void KilledCentipedeFallsToTheGroundOverFrames()
+	{
+		GameObject e = Play("cong");
+		float y = e.transform.position.y;
+		e.SendMessage("Hit", 1000000f);
+		Assert.InRange(e.transform.position.y, y - 0.1f, y);
+		Assert.True(y > 0.5f);
+		TestGame.Do("wait 3");
+		Assert.False(e.activeSelf);
+	}
+
+	// Boss4 killed in the middle of its volley fires no more stings.
+	[Fact]
+	public void BossKilledDuringItsAttackShootsNoMore()
+	{
+		Boss4 b = Play("boss4").GetComponent<Boss4>();
+		TestGame.Do("wait 10");
+		do EngineLoop.Step(); while (b.isJumping);
+		b.StartCoroutine(b.Attack3());
+		TestGame.Do("wait 0.5");
+		b.SendMessage("Hit", b.healthMax);
+		Func<int> stings = () => EngineLoop.Roots().FindAll(o => o.name == "BulletBoss4" && o.activeSelf).Count;
+		int count = stings();
+		for (int i = 0; i < 120; i++)
+		{
+			EngineLoop.Step();
+			Assert.True(stings() <= count);
+		}
 		TestGame.NoErrors();
 	}
 }

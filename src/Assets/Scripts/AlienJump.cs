@@ -116,7 +116,7 @@ public class AlienJump : MonoBehaviour
     {
         isJumping = true;
         enemyManager.ske.state.SetAnimation(0, tancong2, false);
-        var pos = transform.localPosition;
+        var pos = transform.position;
         float jumpTime = 1f;
         float hafl = jumpTime * 0.5f;
         float t = 0f;
@@ -141,7 +141,7 @@ public class AlienJump : MonoBehaviour
 
         transform.position = new Vector3(transform.position.x, pos.y, transform.position.z);
         isJumping = false;
-        enemyManager.ske.state.SetAnimation(0, enemyManager.run, false);
+        enemyManager.ske.state.SetAnimation(0, enemyManager.run, true);
         enemyManager.isTransform = false;
         timeStart = 0;
         lastTime = Random.Range(1f, 2f);

@@ -111,6 +111,8 @@ public class BeeSon : MonoBehaviour
             this.PostEvent (EventID.show_combo_hit);
             if (enemyManager.health > 0)
             {
+                StopAllCoroutines();
+                isAtk = false;
                 StartCoroutine(takeDamage());
             }
             else
@@ -131,6 +133,8 @@ public class BeeSon : MonoBehaviour
             this.PostEvent(EventID.show_combo_hit);
             if (enemyManager.health > 0)
             {
+                StopAllCoroutines();
+                isAtk = false;
                 StartCoroutine(takeDamageForce());
             }
             else

@@ -250,7 +250,7 @@ public class Boss2 : MonoBehaviour
     {
         isJumping = true;
         ske.state.SetAnimation(1, attack1, false);
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
         for (float t = 0; t < hafl; t += Time.deltaTime)
@@ -296,7 +296,7 @@ public class Boss2 : MonoBehaviour
             ske.skeleton.FlipX = true;
         }
         isJumping = true;
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
         for (float t = 0; t < 1; t += Time.deltaTime * 4)
@@ -521,6 +521,8 @@ public class Boss2 : MonoBehaviour
 
     IEnumerator Die ()
     {
+        block.SetFloat(Shader.PropertyToID("_FillAlpha"), 0);
+        meshRenderer.SetPropertyBlock(block);
         foreach (GameObject ga in new List<GameObject>(listBeeSon))
         {
             if (ga.activeInHierarchy)

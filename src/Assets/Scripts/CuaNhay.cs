@@ -119,7 +119,7 @@ public class CuaNhay : MonoBehaviour
     {
         isJumping = true;
         enemyManager.ske.state.SetAnimation(0, tancong2, false);
-        var pos = transform.localPosition;
+        var pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
         float t = 0f;
@@ -154,7 +154,7 @@ public class CuaNhay : MonoBehaviour
 
     private void Hit(float dmg)
     {
-        if (enemyManager.health > 0)
+        if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
         {
             if (enemyManager.ske.AnimationName != enemyManager.BiTanCong)
             {
@@ -177,7 +177,7 @@ public class CuaNhay : MonoBehaviour
 
     private void HitForce(float dmg)
     {
-        if (enemyManager.health > 0)
+        if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
         {
             if (enemyManager.ske.AnimationName != enemyManager.BiTanCong)
             {

@@ -102,7 +102,7 @@ public class enemyJump : MonoBehaviour
         enemyManager.ske.gameObject.transform.localRotation = Quaternion.identity;
         enemyManager.isTransform = true;
         enemyManager.ske.state.SetAnimation(0, jumpAttack, false);
-        var pos = transform.localPosition;
+        var pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
         float t = 0f;

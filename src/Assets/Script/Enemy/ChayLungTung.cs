@@ -31,12 +31,12 @@ public class ChayLungTung : MonoBehaviour
             if (!enemyManager.isDie && !enemyManager.isTransform && enemyManager.isMove)
             {
                 
-                    if (this.transform.position.x <= target)
+                    if (this.transform.position.x <= target && target <= 0)
                 {
                     target = listtager[Random.Range(0, listtager.Length)];
                     enemyManager.ske.skeleton.FlipX = true;
                 }
-                    else if (this.transform.position.x >= target)
+                    else if (this.transform.position.x >= target && target >= 0)
                 {
                     target = -listtager[Random.Range(0, listtager.Length)];
                     enemyManager.ske.skeleton.FlipX = false;

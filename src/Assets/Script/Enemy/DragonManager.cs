@@ -64,6 +64,7 @@ public class DragonManager : MonoBehaviour {
                 {
                     if (Random.Range(0, 100) < 20)
                     {
+                        StopAllCoroutines();
                         StartCoroutine(takeDamage());                     
                     }
                 }
@@ -88,6 +89,8 @@ public class DragonManager : MonoBehaviour {
                 {
                     if (Random.Range(0, 100) < 20)
                     {
+                        StopAllCoroutines();
+                        fire.SetActive(false);
                         StartCoroutine(takeDamageForce());
                     }
                 }

@@ -202,6 +202,8 @@ public class boss5 : MonoBehaviour
     }
     IEnumerator Die()
     {
+        block.SetFloat(Shader.PropertyToID("_FillAlpha"), 0);
+        meshRenderer.SetPropertyBlock(block);
         if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "gameplay")
         {
             GameManager.instance.listEnemy.Remove(this.gameObject);
@@ -268,7 +270,7 @@ public class boss5 : MonoBehaviour
         ske.gameObject.transform.localRotation = Quaternion.identity;
         isTransform = true;
         ske.AnimationName = jumpAttack;
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = transform.position;
         const float jumpTime = 1.0f;
         const float hafl = jumpTime * 0.5f;
         for (float t = 0; t < hafl; t += Time.deltaTime)

@@ -129,6 +129,7 @@ public class RanHoMang : MonoBehaviour {
       ga.transform.localScale = new Vector3(-0.5f, 0.5f, 1f);
     }
     ga.GetComponent<Rigidbody2D>().AddForce(new Vector2(-200f * transform.localScale.x, 0f));
+    yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
     enemyManager.ske.state.SetAnimation(0, enemyManager.run, true);
     float[] listRange = { 3f, 4f, 5f };
     distanceMax = listRange[Random.Range(0, listRange.Length)];

@@ -97,7 +97,7 @@ public class Owl : MonoBehaviour
     {
         isJumping = true;
         enemyManager.ske.state.SetAnimation(0, enemyManager.attack, false);
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
         for (float t = 0; t < 0.3f; t += Time.deltaTime)

@@ -181,7 +181,7 @@ public class Boss4 : MonoBehaviour
 
         isJumping = true;
         ske.state.SetAnimation(0, attack1, false);
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
 
@@ -280,6 +280,7 @@ public class Boss4 : MonoBehaviour
             this.PostEvent(EventID.show_combo_hit);
             if (health <= 0)
             {
+                StopAllCoroutines();
                 StartCoroutine(Die());
             }
         }
@@ -298,6 +299,7 @@ public class Boss4 : MonoBehaviour
             this.PostEvent(EventID.show_combo_hit);
             if (health <= 0)
             {
+                StopAllCoroutines();
                 StartCoroutine(Die());
             }
         }
@@ -308,6 +310,7 @@ public class Boss4 : MonoBehaviour
         {
             PoolingSystem.instance.RemoveObject(ga, ga.name);
         }
+        listBullet.Clear();
         ske.state.SetAnimation(0, dead, false);
         gameObject.GetComponent<BoxCollider2D>().enabled = false;
         isDie = true;

@@ -25,6 +25,7 @@ public class Enemy51 : MonoBehaviour
             {
                 if (UnityEngine.Random.Range(0, 100) < 30)
                 {
+                    StopAllCoroutines();
                     StartCoroutine(takeDamage());
                 }
             }
@@ -48,6 +49,7 @@ public class Enemy51 : MonoBehaviour
             {
                 if (UnityEngine.Random.Range(0, 100) < 30)
                 {
+                    StopAllCoroutines();
                     StartCoroutine(takeDamageForce());
                 }
             }

@@ -19,7 +19,7 @@ public class NuocDoc : MonoBehaviour {
     }
     private void OnEnable()
     {
-        audioS.mute = false;
+        audioS.mute = SoundManager.Instance.soundOff;
         transform.localEulerAngles = new Vector3(0,0,0);
     }
     IEnumerator Die()

@@ -12,7 +12,7 @@ public class Assassin : MonoBehaviour {
 
 	void Hit(float dmg)
 	{
-		if(enemyManager.health>0)
+		if(enemyManager.health>0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
 		{
 			if(enemyManager.ske.AnimationName != enemyManager.BiTanCong)
 			{
@@ -37,7 +37,7 @@ public class Assassin : MonoBehaviour {
 	}
 	void HitForce(float dmg)
 	{
-		if(enemyManager.health>0)
+		if(enemyManager.health>0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
 		{
 			if(enemyManager.ske.AnimationName != enemyManager.BiTanCong)
 			{

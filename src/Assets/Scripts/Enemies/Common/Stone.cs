@@ -18,7 +18,7 @@ public class Stone : MonoBehaviour {
 	}
 
 	void OnEnable() {
-		audioS.mute = false;
+		audioS.mute = SoundManager.Instance.soundOff;
 	}
 
 	// Update is called once per frame

@@ -92,6 +92,7 @@ public class cong : MonoBehaviour
         do
         {
             transform.position = Vector3.MoveTowards(transform.position, _tar, enemyManager.speed * Time.deltaTime);
+            yield return null;
         } while (transform.position != _tar);
         yield return new WaitForSpineAnimationComplete(enemyManager.ske.state.GetCurrent(0));
         PoolingSystem.instance.RemoveEnemy(this.gameObject, gameObject.name);

@@ -207,7 +207,7 @@ public class Mother : MonoBehaviour
         yield return new WaitForSpineAnimationComplete(ske.state.GetCurrent(0));
         ske.state.SetAnimation(0, rising, false);
 
-        Vector3 pos = transform.localPosition;
+        Vector3 pos = transform.position;
         float jumpTime = 1.2f;
         float hafl = jumpTime * 0.5f;
 
@@ -280,6 +280,7 @@ public class Mother : MonoBehaviour
                 this.gameObject.GetComponent<BoxCollider2D>().enabled = false;
                 isDie = true;
                 ske.state.SetAnimation(0, chet, false);
+                StopAllCoroutines();
                 StartCoroutine(Die());
             }
         } 
@@ -303,6 +304,7 @@ public class Mother : MonoBehaviour
                 this.gameObject.GetComponent<BoxCollider2D>().enabled = false;
                 isDie = true;
                 ske.state.SetAnimation(0, chet, false);
+                StopAllCoroutines();
                 StartCoroutine(Die());
             }
         }

@@ -38,7 +38,7 @@ public class MelleAttack : MonoBehaviour
 
     void Hit(float dmg)
     {
-        if (enemyManager.health > 0)
+        if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
         {
             if (enemyManager.ske.AnimationName!=enemyManager.BiTanCong)
             {
@@ -63,7 +63,7 @@ public class MelleAttack : MonoBehaviour
 
     void HitForce(float dmg)
     {
-        if (enemyManager.health > 0)
+        if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
         {
             if (enemyManager.ske.AnimationName != enemyManager.BiTanCong)
             {
@@ -90,6 +90,8 @@ public class MelleAttack : MonoBehaviour
 
     IEnumerator Die()
     {
+        block.SetFloat(Shader.PropertyToID("_FillAlpha"), 0);
+        meshRenderer.SetPropertyBlock(block);
         enemyManager.hpDisplay.SetActive(false);
         this.PostEvent(EventID.enemy_dead, gameObject);
         gameObject.GetComponent<BoxCollider2D>().enabled = false;

@@ -35,7 +35,7 @@ public class MelleTakeDamage : MonoBehaviour
 
     void Hit(float dmg)
     {
-        if (enemyManager.health > 0)
+        if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
         {
             if (enemyManager.ske.AnimationName != enemyManager.BiTanCong)
             {
@@ -60,7 +60,7 @@ public class MelleTakeDamage : MonoBehaviour
 
     void HitForce(float dmg)
     {
-        if (enemyManager.health > 0)
+        if (enemyManager.health > 0 && enemyManager.ske.AnimationName != enemyManager.BiTanCong)
         {
             if (enemyManager.ske.AnimationName != enemyManager.BiTanCong)
             {

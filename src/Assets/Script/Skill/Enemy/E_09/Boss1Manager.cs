@@ -260,6 +260,8 @@ public class Boss1Manager : MonoBehaviour
 
     IEnumerator Die()
     {
+        block.SetFloat(Shader.PropertyToID("_FillAlpha"), 0);
+        meshRenderer.SetPropertyBlock(block);
         if (SceneManager.GetActiveScene().name == "gameplay")
         {
             GameManager.instance.listEnemy.Remove(this.gameObject);
@@ -324,7 +326,7 @@ public class Boss1Manager : MonoBehaviour
         ske.gameObject.transform.localRotation = Quaternion.identity;
         isTransform = true;
         ske.AnimationName = jumpAttack;
-        Vector3 pos = this.transform.localPosition;
+        Vector3 pos = this.transform.position;
         float jumpTime = 1f;
         float hafl = jumpTime * 0.5f;
         for (float t = 0; t < hafl; t += Time.deltaTime)
