@@ -135,6 +135,19 @@ public class CampaignTests
 		TestGame.NoErrors();
 	}
 
+	// An enemy struck down before the next of its wave comes out: the rest of the wave still comes once each.
+	[Fact]
+	public void Waves_AnEnemyKilledBeforeTheNextComesOutLeavesTheWaveWhole()
+	{
+		GameObject first = TestGame.Play(new[] { "skeleton", "bat", "goblin" });
+		first.SendMessage("Hit", 100000f);
+		for (int i = 0; i < 60 && GameManager.instance.listEnemy.Contains(first); i++) EngineLoop.Step();
+		TestGame.Do("wait 3");
+		Assert.Equal(new[] { "bat", "goblin" }, GameManager.instance.listEnemy.ConvertAll(e => e.name).ToArray());
+		Assert.Contains("1/3", Text("Canvas/KillAllEnemies/Text"));
+		TestGame.NoErrors();
+	}
+
 	[Fact]
 	public void Defeat_ReviveOnceForFiveDiamondsThenGameOverAndHome()
 	{

@@ -41,6 +41,7 @@ public class GameManager : MonoBehaviour
     public ResultManager resulManager;
     public Image[] listUiHero;
     float timeStartWave = 0;
+    bool isSpawning;
     public GameObject goldBtn;
     public GameObject DiamonBtn;
     public GameObject EnergyBtn;
@@ -178,7 +179,7 @@ public class GameManager : MonoBehaviour
                 }
             }
 
-            if (listEnemy.Count == 0 && wave < mission.listWave.Count)
+            if (listEnemy.Count == 0 && wave < mission.listWave.Count && !isSpawning)
             {
                 timeStartWave += Time.deltaTime;
                 if (timeStartWave > 1)
@@ -315,6 +316,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator spawnEnemy()
     {
+        isSpawning = true;
         for (int i = 0; i < mission.listWave[wave].listEnemy.Count; i++)
         {
             int posX = Random.Range(1, 3);
@@ -367,6 +369,7 @@ public class GameManager : MonoBehaviour
         }
         yield return null;
         SinhQuaiIdling();
+        isSpawning = false;
     }
 
 
