@@ -36,6 +36,19 @@ public class SurvivalTests
 		Fight(s.listEnemy, () => s.countSpawn == s.mission.listWave[s.wave].listEnemy.Count, () => s.wave >= s.mission.listWave.Count);
 	}
 
+	// The first enemy of the first wave struck down as it comes out, before the next: the rest of the wave still comes,
+	// each once.
+	static void KillTheFirstAtOnce(List<GameObject> enemies, List<string> wave)
+	{
+		for (int i = 0; i < 600 && enemies.Count == 0; i++) EngineLoop.Step();
+		GameObject first = enemies[0];
+		first.SendMessage("Hit", 100000f);
+		for (int i = 0; i < 60 && enemies.Contains(first); i++) EngineLoop.Step();
+		TestGame.Do("wait 3");
+		Assert.Equal(wave.GetRange(1, wave.Count - 1), enemies.ConvertAll(e => e.name));
+		TestGame.NoErrors();
+	}
+
 	[Fact]
 	public void Survival_FromTheHub_WavesAreFoughtAndThePickedCardGivesTheChosenReward()
 	{
@@ -88,6 +101,14 @@ public class SurvivalTests
 	}
 
 	[Fact]
+	public void Survival_AnEnemyKilledBeforeTheNextComesOutLeavesTheWaveWhole()
+	{
+		Hub();
+		TestGame.Do("tap Panel/Survival/Maps/1", "tap Panel/Survival/Reward/Gold", "tap Panel/Survival/Play", "wait 0.2");
+		KillTheFirstAtOnce(SurvivalManager.instance.listEnemy, SurvivalManager.instance.mission.listWave[0].listEnemy);
+	}
+
+	[Fact]
 	public void Survival_HeroDeathGivesGameOver_RestartCosts10EnergyOrIsRefused()
 	{
 		Hub();
@@ -136,5 +157,16 @@ public class SurvivalTests
 		TestGame.Do("wait 1");
 		Assert.False(Shown("Canvas/UIControll"));
 		TestGame.NoErrors();
+	}
+
+	[Fact]
+	public void Tutorial_AnEnemyKilledBeforeTheNextComesOutLeavesTheWaveWhole()
+	{
+		TestGame.NewSave();
+		EngineLoop.Reset();
+		Game.Start("tutorial");
+		TestGame.Do("wait 3");
+		foreach (string step in new[] { "move", "atk", "jump", "skill", "sp", "time" }) TestGame.Do("tap Canvas/UIControll/Tutorial/" + step + "/OK");
+		KillTheFirstAtOnce(TutorialManager.instance.listEnemy, TutorialManager.instance.mission.listWave[0].listEnemy);
 	}
 }

@@ -13,6 +13,7 @@ public class TutorialManager : MonoBehaviour
     public int wave;
     public int countSpawn;
     Vector3 posSpawn;
+    bool isSpawning;
 
     public GameObject pausepanel;
     public GameObject uiControll;
@@ -89,7 +90,7 @@ public class TutorialManager : MonoBehaviour
         if (GameManager.startgame)
         {
 
-            if (listEnemy.Count == 0 && wave < mission.listWave.Count)
+            if (listEnemy.Count == 0 && wave < mission.listWave.Count && !isSpawning)
             {
                 if (countSpawn < mission.listWave[wave].listEnemy.Count)
                 {
@@ -118,7 +119,7 @@ public class TutorialManager : MonoBehaviour
 
     IEnumerator spawnEnemy()
     {
-
+        isSpawning = true;
 
         for (int i = 0; i < mission.listWave[wave].listEnemy.Count; i++)
         {
@@ -180,6 +181,7 @@ public class TutorialManager : MonoBehaviour
 
 
         yield return null;
+        isSpawning = false;
     }
 
     IEnumerator showBoss()

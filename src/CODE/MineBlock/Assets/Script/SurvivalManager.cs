@@ -30,6 +30,9 @@ public class SurvivalManager : MonoBehaviour
     // lưu vị trí spawn 
     private Vector3 posSpawn;
 
+    // đang sinh quái của wave hiện tại
+    private bool isSpawning;
+
     // panel tạm dừng game
     public GameObject pausepanel;
 
@@ -156,7 +159,7 @@ public class SurvivalManager : MonoBehaviour
     {
         if(GameManager.startgame)
         {
-            if(listEnemy.Count == 0 && wave < mission.listWave.Count)
+            if(listEnemy.Count == 0 && wave < mission.listWave.Count && !isSpawning)
             {
                 if(countSpawn < mission.listWave[wave].listEnemy.Count)
                 {
@@ -227,6 +230,7 @@ public class SurvivalManager : MonoBehaviour
 
     IEnumerator spawnEnemy()
     {
+        isSpawning = true;
         for(int i = 0; i < mission.listWave[wave].listEnemy.Count; i++)
         {
             // spawn enemy
@@ -275,6 +279,7 @@ public class SurvivalManager : MonoBehaviour
             yield return new WaitForSeconds(1f);
         }
          yield return null;
+        isSpawning = false;
     }
 
     IEnumerator showBoss()
