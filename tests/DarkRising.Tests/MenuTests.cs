@@ -64,6 +64,18 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ChooseHero_AHeroWithEveryNormalMissionOpenAndNoHardOneShowsItsLastMission()
+	{
+		TestGame.Start();
+		Data.heroidSelected = "jord";
+		foreach (Map m in Manager.Instance.maps) foreach (Mission mission in m.listMission) Data.SaveMissionComplete(m.id, mission.id, 0, "normal");
+		Manager.Instance.LoadingScene("ChooseHero");
+		EngineLoop.Step();
+		Assert.Contains("Mission 5-10", Text("Canvas/Right/Info/Level"));
+		TestGame.NoErrors();
+	}
+
+	[Fact]
 	public void Hub_ShowsTheTopBarSwitchesSoundAndMusicAndLeadsToTheOtherScenes()
 	{
 		Hub();

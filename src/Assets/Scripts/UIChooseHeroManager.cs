@@ -141,7 +141,7 @@ public class UIChooseHeroManager : MonoBehaviour
 			if(list_mission_hard.Count == 0){
 				list_mission_hard = Data.GetDifficultMissionComplete(heroid,"normal");
 			}
-			if(list_mission_hard.Count == 50){//hard
+			else if(list_mission_hard.Count == 50){//hard
 				list_mission_hard = Data.GetDifficultMissionComplete(heroid,"legend");
 				if(list_mission_hard.Count == 0){
 					list_mission_hard = Data.GetDifficultMissionComplete(heroid,"hard");
