@@ -192,6 +192,23 @@ public class MenuTests
 		TestGame.NoErrors();
 	}
 
+	// A top bar's "+" opens the shop in place of the upgrade or the survival panel (the buffs picked there dropped).
+	[Fact]
+	public void Shop_FromTheTopBarTakesThePlaceOfTheUpgradeOrSurvivalPanel()
+	{
+		Hub();
+		TestGame.Do("tap Panel/Menu/Upgrade", "wait 2", "tap Panel/Top/Gold/Plus", "wait 4");
+		Assert.True(Shown("Panel/Shop"));
+		Assert.False(Shown("Panel/Upgrade"));
+
+		TestGame.Do("tap Panel/Shop/Back", "wait 3", "tap Panel/Menu/Survival", "wait 3", "tap Panel/Survival/Buff/Items/hp",
+			"tap Panel/Top/Diamond/Plus", "wait 4");
+		Assert.True(Shown("Panel/Shop"));
+		Assert.False(Shown("Panel/Survival"));
+		Assert.Empty(Data.missionSelected.itemSupports);
+		TestGame.NoErrors();
+	}
+
 	// The hub after the player has been away that many minutes with that much energy.
 	static void Away(int minutes, int energy)
 	{

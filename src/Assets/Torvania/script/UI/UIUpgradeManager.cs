@@ -231,6 +231,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void InitPanelUpgrade()
     {
+        isPanelUpgradeActiveStart = true;
         PanelUpgrade.gameObject.SetActive(true);
         StartCoroutine("RunAnimInitPanelUpgrade");
         ShowItemEquip();
@@ -285,6 +286,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void InitPanelSurvival()
     {
+        isPanelSurvivalActiveStart = true;
         SoundManager.Instance.PlayAudio(Sound.button);
         StartCoroutine("RunAnimInitPanelSurvival");
     }
