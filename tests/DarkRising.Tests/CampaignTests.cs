@@ -148,6 +148,20 @@ public class CampaignTests
 		TestGame.NoErrors();
 	}
 
+	// ResultManager's Init: the stars by the hp left (over two thirds: 3), shown, then saved with the mission.
+	[Fact]
+	public void Victory_ResultInitShowsTheStarsAndSavesThem()
+	{
+		TestGame.Play();
+		Transform clear = GameManager.instance.resulManager.panelStageClear.transform;
+		GameManager.instance.resulManager.Init();
+		TestGame.Do("wait 2");
+		Assert.True(clear.Find("Stars/Star3/Effect").gameObject.activeSelf);
+		Assert.Equal("Exp: 20", clear.Find("Info/Exp").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(3, Stars("normal", "map1", "1-1"));
+		TestGame.NoErrors();
+	}
+
 	[Fact]
 	public void Defeat_ReviveOnceForFiveDiamondsThenGameOverAndHome()
 	{

@@ -29,8 +29,7 @@ public class ResultManager : MonoBehaviour
     // Use this for initialization
     public void Init()
     {
-        CaculaterStar();
-        CaculateLevel();
+        StartCoroutine(CaculaterStar());
     }
 
     IEnumerator CaculaterStar()
@@ -92,6 +91,7 @@ public class ResultManager : MonoBehaviour
         panelStageClear.transform.GetChild(2).GetChild(0).GetComponent<Text>().text = "Time: " + GameManager.instance.timeCountDown.text;
         panelStageClear.transform.GetChild(2).GetChild(1).GetComponent<Text>().text = "Exp: " + Data.missionSelected.mission.exp.ToString();
         panelStageClear.transform.GetChild(2).GetChild(2).GetComponent<Text>().text = "Gold: " + Data.missionSelected.mission.gold.ToString();
+        CaculateLevel();
     }
 
     IEnumerator UpdateScoresAmount(int score, Text labelText)
