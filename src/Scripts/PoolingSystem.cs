@@ -6,6 +6,7 @@ using ObServerDispatcher;
 public class PoolingSystem : MonoBehaviour {
 
     public static PoolingSystem instance;
+    Dictionary<GameObject, Coroutine> removing = new Dictionary<GameObject, Coroutine>();
 
     void Awake()
     {
@@ -256,12 +257,14 @@ public class PoolingSystem : MonoBehaviour {
 
     public void StopRemove(GameObject ga, float waitTime, int childCount)
     {
-        StopCoroutine(CouRemoveObject(ga, waitTime, childCount));
+        Coroutine running;
+        if (removing.TryGetValue(ga, out running))
+            StopCoroutine(running);
     }
 
     public void RemoveObject(GameObject ga, float waitTime, int childCount)
     {
-        StartCoroutine(CouRemoveObject(ga, waitTime, childCount));
+        removing[ga] = StartCoroutine(CouRemoveObject(ga, waitTime, childCount));
     }
 
     IEnumerator CouRemoveObject(GameObject ga, float waitTime, int childCount)

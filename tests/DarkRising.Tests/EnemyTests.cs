@@ -55,6 +55,11 @@ public class EnemyTests
 		Assert.True(again.activeSelf);
 		Assert.Equal(300, m.health);
 		Assert.Equal(new Vector3(5, -0.324f, 0), again.transform.position);
+
+		PoolingSystem.instance.RemoveObject(again, 1, 30);   // a return to the pool in a second, called off
+		PoolingSystem.instance.StopRemove(again, 1, 30);
+		TestGame.Do("wait 2");
+		Assert.True(again.activeSelf);
 		TestGame.NoErrors();
 	}
 
