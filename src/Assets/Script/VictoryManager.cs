@@ -146,8 +146,9 @@ public class VictoryManager : MonoBehaviour
         {
             var indexmap = Manager.Instance.maps.FindIndex(x => x.id == mapName) + 1;
             print(indexmap.ToString());
-            Data.SaveMissionComplete(Manager.Instance.maps[indexmap].id, Manager.Instance.maps[indexmap].listMission[0]
-                .id, 0, "normal");
+            if (indexmap < Manager.Instance.maps.Count)
+                Data.SaveMissionComplete(Manager.Instance.maps[indexmap].id, Manager.Instance.maps[indexmap].listMission[0]
+                    .id, 0, "normal");
         }
     }
 }
