@@ -1248,6 +1248,7 @@ public class UIUpgradeManager : MonoBehaviour
         arrGob[2] = pack3RT.gameObject;
         arrGob[3] = pack4RT.gameObject;
 
+        StopCoroutine("RandomEffectShop");
         StartCoroutine("RandomEffectShop", arrGob);
     }
 
@@ -1279,6 +1280,7 @@ public class UIUpgradeManager : MonoBehaviour
         arrGob[2] = pack3RT.gameObject;
         arrGob[3] = pack4RT.gameObject;
 
+        StopCoroutine("RandomEffectShop");
         StartCoroutine("RandomEffectShop", arrGob);
     }
 
@@ -1310,6 +1312,7 @@ public class UIUpgradeManager : MonoBehaviour
         arrGob[2] = pack3RT.gameObject;
         arrGob[3] = pack4RT.gameObject;
 
+        StopCoroutine("RandomEffectShop");
         StartCoroutine("RandomEffectShop", arrGob);
     }
 
