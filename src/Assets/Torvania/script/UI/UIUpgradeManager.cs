@@ -167,6 +167,7 @@ public class UIUpgradeManager : MonoBehaviour
 
         panelSetting.GetChild(0).GetChild(2).GetComponent<EffectClickButton>().action = () =>
         {
+            panelSetting.GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
             panelSetting.GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
             {
                 panelSetting.GetChild(1).gameObject.SetActive(false);
@@ -864,6 +865,7 @@ public class UIUpgradeManager : MonoBehaviour
                     ShowLevelWeapon(level);
                     ShowDetailItem(id);
 
+                    PanelUpgrade.GetChild(0).GetChild(0).GetChild(0).GetComponent<Button>().onClick.RemoveAllListeners();
                     PanelUpgrade.GetChild(0).GetChild(0).GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
                     {
                         ShowItemEquipPicked(id);
@@ -875,6 +877,7 @@ public class UIUpgradeManager : MonoBehaviour
                     PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/item/" + type + "/" + itemid);
                     ShowLevelArmor(level);
                     ShowDetailItem(id);
+                    PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
                     PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
                     {
                         ShowItemEquipPicked(id);
@@ -890,6 +893,7 @@ public class UIUpgradeManager : MonoBehaviour
                             Child.GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/icon/" + type + "/" + itemid);
                             ShowDetailItem(id);
 
+                            Child.GetComponent<Button>().onClick.RemoveAllListeners();
                             Child.GetComponent<Button>().onClick.AddListener(() =>
                             {
                                 ShowItemEquipPicked(id);
