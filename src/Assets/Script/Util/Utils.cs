@@ -60,7 +60,7 @@ public class DateTimeUtils : MonoBehaviour
 
         if (_days > 0)
             day = _days.ToString() + ":";
-        else if (_hours > 0)
+        if (_days > 0 || _hours > 0)
             hours = _hours.ToString() + ":";
 
         minutes = ((_minutes >= 10) ? string.Empty + _minutes : "0" + _minutes) + ":";

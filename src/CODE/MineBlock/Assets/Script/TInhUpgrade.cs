@@ -24,6 +24,7 @@ public class TInhUpgrade : MonoBehaviour
 
     void Tinh(float soBanDau, float heSo, int start, int end)
     {
+        sum = 0;
         for(int i = start; i < end; i++)
         {
             int tinh = (int)(soBanDau * Mathf.Pow(heSo, i));
