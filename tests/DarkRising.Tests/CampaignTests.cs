@@ -135,6 +135,33 @@ public class CampaignTests
 		TestGame.NoErrors();
 	}
 
+	// An enemy struck down before the next of its wave comes out: the rest of the wave still comes once each.
+	[Fact]
+	public void Waves_AnEnemyKilledBeforeTheNextComesOutLeavesTheWaveWhole()
+	{
+		GameObject first = TestGame.Play(new[] { "skeleton", "bat", "goblin" });
+		first.SendMessage("Hit", 100000f);
+		for (int i = 0; i < 60 && GameManager.instance.listEnemy.Contains(first); i++) EngineLoop.Step();
+		TestGame.Do("wait 3");
+		Assert.Equal(new[] { "bat", "goblin" }, GameManager.instance.listEnemy.ConvertAll(e => e.name).ToArray());
+		Assert.Contains("1/3", Text("Canvas/KillAllEnemies/Text"));
+		TestGame.NoErrors();
+	}
+
+	// ResultManager's Init: the stars by the hp left (over two thirds: 3), shown, then saved with the mission.
+	[Fact]
+	public void Victory_ResultInitShowsTheStarsAndSavesThem()
+	{
+		TestGame.Play();
+		Transform clear = GameManager.instance.resulManager.panelStageClear.transform;
+		GameManager.instance.resulManager.Init();
+		TestGame.Do("wait 2");
+		Assert.True(clear.Find("Stars/Star3/Effect").gameObject.activeSelf);
+		Assert.Equal("Exp: 20", clear.Find("Info/Exp").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.Equal(3, Stars("normal", "map1", "1-1"));
+		TestGame.NoErrors();
+	}
+
 	[Fact]
 	public void Defeat_ReviveOnceForFiveDiamondsThenGameOverAndHome()
 	{

@@ -64,6 +64,18 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void ChooseHero_AHeroWithEveryNormalMissionOpenAndNoHardOneShowsItsLastMission()
+	{
+		TestGame.Start();
+		Data.heroidSelected = "jord";
+		foreach (Map m in Manager.Instance.maps) foreach (Mission mission in m.listMission) Data.SaveMissionComplete(m.id, mission.id, 0, "normal");
+		Manager.Instance.LoadingScene("ChooseHero");
+		EngineLoop.Step();
+		Assert.Contains("Mission 5-10", Text("Canvas/Right/Info/Level"));
+		TestGame.NoErrors();
+	}
+
+	[Fact]
 	public void Hub_ShowsTheTopBarSwitchesSoundAndMusicAndLeadsToTheOtherScenes()
 	{
 		Hub();
@@ -177,6 +189,23 @@ public class MenuTests
 		TestGame.Do("tap Panel/Shop/Packs/Energy/Pack20", "tap Panel/YesNo/Box/Yes");
 		Assert.Equal(new[] { 30, 140 }, new[] { General("diamond"), General("energy") });
 		Assert.Equal("140/100", Text("Panel/Top/Energy/Value"));
+		TestGame.NoErrors();
+	}
+
+	// A top bar's "+" opens the shop in place of the upgrade or the survival panel (the buffs picked there dropped).
+	[Fact]
+	public void Shop_FromTheTopBarTakesThePlaceOfTheUpgradeOrSurvivalPanel()
+	{
+		Hub();
+		TestGame.Do("tap Panel/Menu/Upgrade", "wait 2", "tap Panel/Top/Gold/Plus", "wait 4");
+		Assert.True(Shown("Panel/Shop"));
+		Assert.False(Shown("Panel/Upgrade"));
+
+		TestGame.Do("tap Panel/Shop/Back", "wait 3", "tap Panel/Menu/Survival", "wait 3", "tap Panel/Survival/Buff/Items/hp",
+			"tap Panel/Top/Diamond/Plus", "wait 4");
+		Assert.True(Shown("Panel/Shop"));
+		Assert.False(Shown("Panel/Survival"));
+		Assert.Empty(Data.missionSelected.itemSupports);
 		TestGame.NoErrors();
 	}
 

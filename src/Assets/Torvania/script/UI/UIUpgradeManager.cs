@@ -167,6 +167,7 @@ public class UIUpgradeManager : MonoBehaviour
 
         panelSetting.GetChild(0).GetChild(2).GetComponent<EffectClickButton>().action = () =>
         {
+            panelSetting.GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
             panelSetting.GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
             {
                 panelSetting.GetChild(1).gameObject.SetActive(false);
@@ -231,6 +232,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void InitPanelUpgrade()
     {
+        isPanelUpgradeActiveStart = true;
         PanelUpgrade.gameObject.SetActive(true);
         StartCoroutine("RunAnimInitPanelUpgrade");
         ShowItemEquip();
@@ -285,6 +287,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void InitPanelSurvival()
     {
+        isPanelSurvivalActiveStart = true;
         SoundManager.Instance.PlayAudio(Sound.button);
         StartCoroutine("RunAnimInitPanelSurvival");
     }
@@ -862,6 +865,7 @@ public class UIUpgradeManager : MonoBehaviour
                     ShowLevelWeapon(level);
                     ShowDetailItem(id);
 
+                    PanelUpgrade.GetChild(0).GetChild(0).GetChild(0).GetComponent<Button>().onClick.RemoveAllListeners();
                     PanelUpgrade.GetChild(0).GetChild(0).GetChild(0).GetComponent<Button>().onClick.AddListener(() =>
                     {
                         ShowItemEquipPicked(id);
@@ -873,6 +877,7 @@ public class UIUpgradeManager : MonoBehaviour
                     PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/item/" + type + "/" + itemid);
                     ShowLevelArmor(level);
                     ShowDetailItem(id);
+                    PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetComponent<Button>().onClick.RemoveAllListeners();
                     PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetComponent<Button>().onClick.AddListener(() =>
                     {
                         ShowItemEquipPicked(id);
@@ -888,6 +893,7 @@ public class UIUpgradeManager : MonoBehaviour
                             Child.GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/icon/" + type + "/" + itemid);
                             ShowDetailItem(id);
 
+                            Child.GetComponent<Button>().onClick.RemoveAllListeners();
                             Child.GetComponent<Button>().onClick.AddListener(() =>
                             {
                                 ShowItemEquipPicked(id);
@@ -1246,6 +1252,7 @@ public class UIUpgradeManager : MonoBehaviour
         arrGob[2] = pack3RT.gameObject;
         arrGob[3] = pack4RT.gameObject;
 
+        StopCoroutine("RandomEffectShop");
         StartCoroutine("RandomEffectShop", arrGob);
     }
 
@@ -1277,6 +1284,7 @@ public class UIUpgradeManager : MonoBehaviour
         arrGob[2] = pack3RT.gameObject;
         arrGob[3] = pack4RT.gameObject;
 
+        StopCoroutine("RandomEffectShop");
         StartCoroutine("RandomEffectShop", arrGob);
     }
 
@@ -1308,6 +1316,7 @@ public class UIUpgradeManager : MonoBehaviour
         arrGob[2] = pack3RT.gameObject;
         arrGob[3] = pack4RT.gameObject;
 
+        StopCoroutine("RandomEffectShop");
         StartCoroutine("RandomEffectShop", arrGob);
     }
 
