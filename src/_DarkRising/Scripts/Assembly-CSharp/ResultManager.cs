@@ -125,15 +125,15 @@ public class ResultManager : MonoBehaviour
         }
         else
         {
-            panelStageClear.transform.GetChild(2).GetChild(3).GetChild(1).GetComponent<Text>().text = string.Format("Level {0}", level + 1);
-            panelStageClear.transform.GetChild(2).GetChild(3).GetChild(0).GetComponent<Image>().fillAmount = (float)(exp + Data.missionSelected.mission.exp - level * 500) / (float)((level + 1) * 500);
             newLv = level + 1;
             newExp = exp + Data.missionSelected.mission.exp - level * 500;
-            if (newExp >= newLv * 500)
+            while (newExp >= newLv * 500)
             {
                 newExp -= newLv * 500;
                 newLv++;
             }
+            panelStageClear.transform.GetChild(2).GetChild(3).GetChild(1).GetComponent<Text>().text = string.Format("Level {0}", newLv);
+            panelStageClear.transform.GetChild(2).GetChild(3).GetChild(0).GetComponent<Image>().fillAmount = (float)newExp / (float)(newLv * 500);
         }
 
         int i = 0;

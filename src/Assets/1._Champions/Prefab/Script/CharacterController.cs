@@ -579,20 +579,26 @@ public abstract class CharacterController :MonoBehaviour
 
 	public void SkillFirst()
 	{
+		bool skilling = isSkilling;
 		Attack(skill1);
-		SoundManager.Instance.PlaySound(clipSkill1);
+		if (!skilling && isSkilling)
+			SoundManager.Instance.PlaySound(clipSkill1);
 	}
 
 	public void SkillSecond()
 	{
+		bool skilling = isSkilling;
 		Attack(skill2);
-		SoundManager.Instance.PlaySound(clipSkill2);
+		if (!skilling && isSkilling)
+			SoundManager.Instance.PlaySound(clipSkill2);
 	}
 
 	public void SkillThird()
 	{
+		bool skilling = isSkilling;
 		Attack(skill3);
-		SoundManager.Instance.PlaySound(clipSkill3);
+		if (!skilling && isSkilling)
+			SoundManager.Instance.PlaySound(clipSkill3);
 	}
 
     public virtual void Attack(string name)

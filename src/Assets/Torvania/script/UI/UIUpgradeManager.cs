@@ -1716,7 +1716,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void GetLevelItem(int level)
     {
-        if (level == 30)
+        if (level >= 25)
         {
             PanelUpgrade.GetChild(1).GetChild(0).GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/iconlevelmid/30");
             PanelUpgrade.GetChild(1).GetChild(0).GetChild(0).GetComponent<Image>().enabled = true;
@@ -1739,7 +1739,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void ShowLevelWeapon(int level)
     {
-        if (level == 30)
+        if (level >= 25)
         {
             PanelUpgrade.GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/iconlevelleft/30");
             PanelUpgrade.GetChild(0).GetChild(0).GetChild(0).GetChild(1).GetComponent<Image>().enabled = true;
@@ -1762,7 +1762,7 @@ public class UIUpgradeManager : MonoBehaviour
 
     private void ShowLevelArmor(int level)
     {
-        if (level == 30)
+        if (level >= 25)
         {
             PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetChild(1).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/iconlevelleft/30");
             PanelUpgrade.GetChild(0).GetChild(0).GetChild(1).GetChild(1).GetComponent<Image>().enabled = true;
