@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 using static TestGame;
 
-// Job 1: the boot scene loads the data files and the save, shows the title, and saves on quit.
+// The boot scene loads the data files and the save, shows the title, and saves on quit.
 public class BootTests
 {
 	[Fact]

@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// Jobs 9 and 10: the hero's controls and combat in the gameplay scene, and the support hero.
+// The hero's controls and combat in the gameplay scene, and the support hero.
 public class CombatTests
 {
 	const string UI = "Canvas/UIControll/";

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static TestGame;
 
-// Job 18: the enemies and bosses of the maps' waves, each through its prefab as the host registers it.
+// The enemies and bosses of the maps' waves, each through its prefab as the host registers it.
 public class EnemyTests
 {
 	// Mission 1-1 played with one wave of this enemy, until it has come out.
