@@ -33,7 +33,7 @@ public class CombatTests
 		foreach (string c in commands)
 		{
 			bool wait = c.StartsWith("wait ");
-			int frames = wait ? (int)Math.Round(float.Parse(c.Substring(5), CultureInfo.InvariantCulture) * 60) : 1;
+			int frames = wait ? (int)Math.Round(float.Parse(c.Substring(5), CultureInfo.InvariantCulture) / EngineLoop.FrameTime) : 1;
 			if (!wait) TestGame.Do(c);
 			for (int i = 0; i < frames; i++)
 			{
