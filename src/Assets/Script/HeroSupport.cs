@@ -61,7 +61,7 @@ public class HeroSupport : CharacterController
                 }
             }
             
-            isJumping = (bool) Physics2D.OverlapCircle(foot.transform.position, 0.15f, 1 << LayerMask.NameToLayer("ground"));
+            isJumping = Physics2D.OverlapCircle(foot.transform.position, 0.15f, 1 << LayerMask.NameToLayer("ground"));
             if(isJumping)
                 jumAtk = 1;
             
@@ -174,7 +174,7 @@ public class HeroSupport : CharacterController
         timeStart = 0f;
         countAtk = 0;
         yield return new WaitForSeconds(3f);
-        GameObject deadObj = (GameObject) PoolingSystem.instance.SpawnDead(gameObject.transform.position, "HeroSupport");
+        GameObject deadObj = PoolingSystem.instance.SpawnDead(gameObject.transform.position, "HeroSupport");
         PoolingSystem.instance.RemoveObject(deadObj, 1f, 3);
         gameObject.SetActive(false);
     }

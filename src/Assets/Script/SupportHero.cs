@@ -116,7 +116,7 @@ public class SupportHero : MonoBehaviour
         if (countAtk >= 4)
         {
             countAtk = 0;
-            GameObject deadObj = (GameObject) PoolingSystem.instance.SpawnDead(gameObject.transform.position, "HeroSupport");
+            GameObject deadObj = PoolingSystem.instance.SpawnDead(gameObject.transform.position, "HeroSupport");
             PoolingSystem.instance.RemoveObject(deadObj, 1f, 3);
             issDie = true;
             gameObject.transform.position = new Vector3(1000f, 1000f, 0f);
