@@ -125,22 +125,17 @@ public class SupportHero : MonoBehaviour
     
     int checkLv()
     {
-        int lvcout;
-        
         if (levelHientai >= 10)
         {
-            lvcout = 3;
-            return lvcout;
+            return 3;
         }
         else if (levelHientai >= 5)
         {
-            lvcout = 2;
-            return lvcout;
+            return 2;
         }
         else
         {
-            lvcout = 1;
-            return lvcout;
+            return 1;
         }
     }
 }
