@@ -17,16 +17,16 @@ public class BeeSon : MonoBehaviour
     {
         if (!GameManager.isStopAll && !enemyManager.isDie)
         {
-            Vector3 ga = transform.localScale;
+            Vector3 flip = transform.localScale;
             if (transform.position.x > MainController.Instance.transform.position.x)
             {
-                ga.x = 1f;
+                flip.x = 1f;
             }
             else if (transform.position.x < MainController.Instance.transform.position.x)
             {
-                ga.x = -1f;
+                flip.x = -1f;
             }
-            transform.localScale = ga;
+            transform.localScale = flip;
 
             if (!enemyManager.isTransform)
             {

@@ -547,16 +547,16 @@ public class Boss2 : MonoBehaviour
     public void Init ()
     {
         gameObject.GetComponent<BoxCollider2D>().enabled = true;
-        foreach (Enemy ga in Manager.Instance.enemys)
+        foreach (Enemy enemy in Manager.Instance.enemys)
         {
-            if (ga.id == gameObject.name)
+            if (enemy.id == gameObject.name)
             {
-                health = ga.hp * GameManager.difficultValue;
-                healthMax = ga.hp * GameManager.difficultValue;
-                maxSpeed = ga.maxspeed;
-                minSpeed = ga.minspeed;
-                damage = ga.damage * GameManager.difficultValue;
-                def = ga.def * GameManager.difficultValue;
+                health = enemy.hp * GameManager.difficultValue;
+                healthMax = enemy.hp * GameManager.difficultValue;
+                maxSpeed = enemy.maxspeed;
+                minSpeed = enemy.minspeed;
+                damage = enemy.damage * GameManager.difficultValue;
+                def = enemy.def * GameManager.difficultValue;
                 isDie = false;
                 
                 this.PostEvent(EventID.load_hp_boss, health / healthMax);
