@@ -150,8 +150,7 @@ public class BatAttack : MonoBehaviour {
 }
      float Distance()
     {
-        float dis = Vector3.Distance(this.transform.position, MainController.Instance.transform.position);
-        return dis;
+        return Vector3.Distance(this.transform.position, MainController.Instance.transform.position);
     }
 
     IEnumerator Attack()

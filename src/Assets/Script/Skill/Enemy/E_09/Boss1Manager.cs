@@ -191,8 +191,7 @@ public class Boss1Manager : MonoBehaviour
 
     float Distance()
     {
-        float dis = Vector3.Distance(this.transform.position, new Vector3(MainController.Instance.transform.position.x, this.transform.position.y, this.transform.position.z));
-        return dis;
+        return Vector3.Distance(this.transform.position, new Vector3(MainController.Instance.transform.position.x, this.transform.position.y, this.transform.position.z));
     }
 
     IEnumerator MinAttack()
