@@ -164,8 +164,7 @@ public class CuaNhay : MonoBehaviour
 
             if (enemyManager.health > 0)
             {
-                int rd = Random.Range(0, 100);
-                if (rd < 30) StartCoroutine(takeDamage());
+                if (Random.Range(0, 100) < 30) StartCoroutine(takeDamage());
             }
             else
             {
@@ -187,8 +186,7 @@ public class CuaNhay : MonoBehaviour
 
             if (enemyManager.health > 0)
             {
-                int rd = Random.Range(0, 100);
-                if (rd < 30) StartCoroutine(takeDamageForce());
+                if (Random.Range(0, 100) < 30) StartCoroutine(takeDamageForce());
             }
             else
             {

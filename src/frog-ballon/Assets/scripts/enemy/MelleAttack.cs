@@ -47,8 +47,7 @@ public class MelleAttack : MonoBehaviour
             }
             if (enemyManager.health > 0)
             {
-                int random = Random.Range(0, 100);
-                if (random < 20)
+                if (Random.Range(0, 100) < 20)
                 {
                     StartCoroutine(takeDamage());
                 }
@@ -72,9 +71,7 @@ public class MelleAttack : MonoBehaviour
             }
             if (enemyManager.health > 0)
             {
-                int random = Random.Range(0, 100);
-                
-                if (random < 20)
+                if (Random.Range(0, 100) < 20)
                 {
 
                     StartCoroutine(takeDamageForce());

@@ -44,8 +44,7 @@ public class MelleTakeDamage : MonoBehaviour
             }
             if (enemyManager.health > 0)
             {
-                int random = Random.Range(0, 100);
-                if (random < 20)
+                if (Random.Range(0, 100) < 20)
                 {
                     StartCoroutine(takeDamage());
                 }
@@ -69,9 +68,7 @@ public class MelleTakeDamage : MonoBehaviour
             }
             if (enemyManager.health > 0)
             {
-                int random = Random.Range(0, 100);
-
-                if (random < 20)
+                if (Random.Range(0, 100) < 20)
                 {
 
                     StartCoroutine(takeDamageForce());

@@ -47,8 +47,7 @@ public class RangeAttack : MonoBehaviour
             this.PostEvent(EventID.show_combo_hit);
             if (enemyManager.health > 0)
             {
-                int random = Random.Range(0, 100);
-                if (random < 20)
+                if (Random.Range(0, 100) < 20)
                 {
 
                     StartCoroutine(takeDamage());
@@ -71,8 +70,7 @@ public class RangeAttack : MonoBehaviour
             this.PostEvent(EventID.show_combo_hit);
             if (enemyManager.health > 0)
             {
-                int random = Random.Range(0, 100);
-                if (random < 20)
+                if (Random.Range(0, 100) < 20)
                 {
 
                     StartCoroutine(takeDamageForce());
