@@ -27,7 +27,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEnemy = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + enemyName)) as GameObject;
+            spawnedEnemy = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + enemyName));
             spawnedEnemy.transform.position = new Vector3(position.x, spawnedEnemy.transform.position.y, position.z);
             spawnedEnemy.name = spawnedEnemy.name.Replace("(Clone)", string.Empty);
             spawnedEnemy.GetComponent<EnemyManager>().Init();
@@ -48,7 +48,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEnemy = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + enemyName)) as GameObject;
+            spawnedEnemy = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + enemyName));
             spawnedEnemy.transform.position = new Vector3(position.x, spawnedEnemy.GetComponent<BossPosition>().vitri, position.z);
             spawnedEnemy.name = spawnedEnemy.name.Replace("(Clone)", string.Empty);
         }
@@ -86,7 +86,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + type), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + type), position, new Quaternion(0, 0, 0, 0));
             spawnedEffect.name = spawnedEffect.name.Replace("(Clone)", string.Empty);
         }
         spawnedEffect.transform.position = position;
@@ -107,7 +107,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + type), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + type), position, new Quaternion(0, 0, 0, 0));
             spawnedEffect.name = spawnedEffect.name.Replace("(Clone)", string.Empty);
         }
         spawnedEffect.transform.position = position;
@@ -127,7 +127,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + type), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + type), position, new Quaternion(0, 0, 0, 0));
             spawnedEffect.name = spawnedEffect.name.Replace("(Clone)", string.Empty);
         }
         spawnedEffect.transform.position = position;
@@ -148,7 +148,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/Blood"), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/Blood"), position, new Quaternion(0, 0, 0, 0));
             spawnedEffect.name = spawnedEffect.name.Replace("(Clone)", string.Empty);
         }
         spawnedEffect.transform.position = position;
@@ -169,7 +169,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/CoinEffect"), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/CoinEffect"), position, new Quaternion(0, 0, 0, 0));
             spawnedEffect.transform.GetChild(0).GetChild(0).GetComponent<UnityEngine.UI.Text>().text = "+" + coinValue.ToString();
             spawnedEffect.name = spawnedEffect.name.Replace("(Clone)", string.Empty);
         }
@@ -190,7 +190,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + name), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedEffect = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Effect/" + name), position, new Quaternion(0, 0, 0, 0));
             spawnedEffect.name = spawnedEffect.name.Replace("(Clone)", string.Empty);
         }
         spawnedEffect.transform.position = position;
@@ -210,7 +210,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedArrow = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/" + name), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedArrow = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/" + name), position, new Quaternion(0, 0, 0, 0));
             spawnedArrow.name = spawnedArrow.name.Replace("(Clone)", string.Empty);
         }
         spawnedArrow.transform.position = position;
@@ -230,7 +230,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedNoc = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + name), position, new Quaternion(0, 0, 0, 0)) as GameObject;
+            spawnedNoc = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + name), position, new Quaternion(0, 0, 0, 0));
             spawnedNoc.name = spawnedNoc.name.Replace("(Clone)", string.Empty);
         }
         spawnedNoc.transform.position = position;
@@ -303,7 +303,7 @@ public class PoolingSystem : MonoBehaviour {
         }
         else
         {
-            spawnedEnemy = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + enemyName)) as GameObject;
+            spawnedEnemy = Instantiate(Resources.Load<GameObject>("Syvaza/Gameplay/Enemy/" + enemyName));
             spawnedEnemy.transform.position = position;
             spawnedEnemy.name = spawnedEnemy.name.Replace("(Clone)", string.Empty);
             spawnedEnemy.GetComponent<EnemyManager>().Init();
