@@ -121,7 +121,7 @@ public class VictoryManager : MonoBehaviour
             index++;
         }
         Data.TakeItem(GameManager.instance.listItemTake);
-        Data.SaveAttributeHero(rLevel, (int)rexp, Data.missionSelected.hero.id);
+        Data.SaveAttributeHero(rLevel, rexp, Data.missionSelected.hero.id);
         Data.SaveGeneral(gold, 0, 0);
         if(Data.SaveMissionComplete(Data.missionSelected.mission.map, Data.missionSelected.mission.missionid, starValue, "normal") == 0)
         {
