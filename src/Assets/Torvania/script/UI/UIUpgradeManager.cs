@@ -1352,10 +1352,10 @@ public class UIUpgradeManager : MonoBehaviour
 
     public void LoadSkin()
     {
-        string[] sex = new string[] { "jord", "ruin", "blaze", "kuang" };
-        for (int i = 0; i < sex.Length; i++)
+        string[] listHeroid = new string[] { "jord", "ruin", "blaze", "kuang" };
+        for (int i = 0; i < listHeroid.Length; i++)
         {
-            if (sex[i] == Data.heroidSelected)
+            if (listHeroid[i] == Data.heroidSelected)
             {
                 listHero[i].SetActive(true);
                 SetWeapon(Data.heroidSelected);
