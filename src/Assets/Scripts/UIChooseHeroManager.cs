@@ -229,10 +229,10 @@ public class UIChooseHeroManager : MonoBehaviour
 
 		if(PlayerPrefs.HasKey("picktuong")) // pick tuong xong luu vao 1
 		{
-			int adsCount = PlayerPrefs.GetInt("picktuong");
-			if(adsCount == 0)
+			int heroPicked = PlayerPrefs.GetInt("picktuong");
+			if(heroPicked == 0)
 			{
-				adsCount = 1;
+				heroPicked = 1;
 			}
 			else
 			{
@@ -273,12 +273,12 @@ public class UIChooseHeroManager : MonoBehaviour
 				}
 				ButtonNext.GetComponent<Image>().SetNativeSize();
 			}
-			PlayerPrefs.SetInt("picktuong",adsCount);
+			PlayerPrefs.SetInt("picktuong",heroPicked);
 		}
 		else // pick tuong lần đầu
 		{
-		    int adsCount = PlayerPrefs.GetInt("picktuong",1);
-		    if(adsCount == 1)
+		    int heroPicked = PlayerPrefs.GetInt("picktuong",1);
+		    if(heroPicked == 1)
 		    {
 					ButtonNext.GetComponent<EffectClickButton>().action = delegate {
 						panelChooseHero.transform.GetChild(0).GetChild(3).GetComponent<Button>().onClick.RemoveAllListeners();
@@ -294,7 +294,7 @@ public class UIChooseHeroManager : MonoBehaviour
 								}
 							}
 							Manager.Instance.LoadingScene("Upgrade");
-							PlayerPrefs.SetInt("picktuong",adsCount);
+							PlayerPrefs.SetInt("picktuong",heroPicked);
 						});
 						panelChooseHero.SetActive(true);
 					};
