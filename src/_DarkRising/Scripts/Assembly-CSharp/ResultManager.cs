@@ -108,10 +108,10 @@ public class ResultManager : MonoBehaviour
 
     void CaculateLevel()
     {
-        var get = Data.GetDictCharater(Data.heroidSelected);
+        var character = Data.GetDictCharater(Data.heroidSelected);
         var charSelected = Data.heros.Find(x => x.id == Data.heroidSelected);
-        int level = int.Parse(get["level"].ToString());
-        int exp = int.Parse(get["exp"].ToString());
+        int level = int.Parse(character["level"].ToString());
+        int exp = int.Parse(character["exp"].ToString());
 
         int newLv, newExp;
         int newGold = Data.missionSelected.mission.gold + GameManager.coinValueDrop;
