@@ -644,8 +644,8 @@ public class SurvivalManager : MonoBehaviour
         {
             GameObject coin = PoolingSystem.instance.SpawnArrow(obj.transform.position, "coin");
             coin.GetComponent<CoinDrop>().coinValue = coinValueDrop;
-            float i = UnityEngine.Random.Range(0.8f, 1f);
-            coin.transform.localScale = new Vector3(i, i, i);
+            float randomSize = UnityEngine.Random.Range(0.8f, 1f);
+            coin.transform.localScale = new Vector3(randomSize, randomSize, randomSize);
             coin.GetComponent<Rigidbody2D>().AddForce(new Vector2(UnityEngine.Random.Range(10f, 30f), UnityEngine.Random.Range(200f, 400f)));
         }
         
@@ -719,9 +719,9 @@ public class SurvivalManager : MonoBehaviour
     {
         uiControll.SetActive(true);
         GameManager.startgame = true;
-        foreach(GameObject i in sinhQuai)
+        foreach(GameObject item in sinhQuai)
         {
-            i.SetActive(true);
+            item.SetActive(true);
         }
     }
 
@@ -751,12 +751,12 @@ public class SurvivalManager : MonoBehaviour
 
         Transform itemsup = infoPlayer.transform.GetChild(4);
         int j = 0;
-        foreach(itemsupport i in Data.missionSelected.itemSupports)
+        foreach(itemsupport item in Data.missionSelected.itemSupports)
         {
-            itemsup.GetChild(j).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/icon/itemsupport/" + i.id);
+            itemsup.GetChild(j).GetComponent<Image>().sprite = Resources.Load<Sprite>("Torvania/icon/itemsupport/" + item.id);
             itemsup.GetChild(j).GetComponent<Image>().enabled = true;
             j++;
-            print(i.id);
+            print(item.id);
         }
 
         foreach(Image item in listUiHero)
