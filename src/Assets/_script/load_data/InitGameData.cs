@@ -34,8 +34,7 @@ public class InitGameData : MonoBehaviour
 	
 	public Dictionary<string,object> Load(string item){
 		TextAsset file = Resources.Load <TextAsset> ("Torvania/data/"+item);
-		Dictionary<string,object> dict_data = Json.Deserialize(file.text) as Dictionary<string, object>;
-		return dict_data;
+		return Json.Deserialize(file.text) as Dictionary<string, object>;
 	}
 	
 	public List<itemsupport> LoadItemSupport(){
@@ -295,8 +294,7 @@ public class InitGameData : MonoBehaviour
 		}
 		
 
-		Dictionary<string, object> dict = Json.Deserialize(str) as Dictionary<string, object>;
-		return dict;
+		return Json.Deserialize(str) as Dictionary<string, object>;
 		
 		
 	}

@@ -27,7 +27,6 @@ public class LoadItem : MonoBehaviour {
 	public Dictionary<string,object> Load(string item){
 		print(item);
 		TextAsset file = Resources.Load <TextAsset> ("Torvania/"+item);
-		Dictionary<string,object> dict_data = Json.Deserialize(file.text) as Dictionary<string, object>;
-		return dict_data;
+		return Json.Deserialize(file.text) as Dictionary<string, object>;
 	}
 }
