@@ -35,15 +35,13 @@ public class DateTimeUtils : MonoBehaviour
 
             System.DateTime dateTimePut = new System.DateTime(int.Parse(arrDateTimePut[0]), int.Parse(arrDateTimePut[1]), int.Parse(arrDateTimePut[2]), int.Parse(arrDateTimePut[3]), int.Parse(arrDateTimePut[4]), int.Parse(arrDateTimePut[5]));
             System.TimeSpan durationTime = dateTimePut - System.DateTime.Now;
-            double durationSeconds = durationTime.TotalSeconds;
-            return (float)durationSeconds;
+            return (float)durationTime.TotalSeconds;
         }
         else
         {
             System.DateTime dateTimePut = System.DateTime.Now;
             System.TimeSpan durationTime = dateTimePut - System.DateTime.Now;
-            double durationSeconds = durationTime.TotalSeconds;
-            return (float)durationSeconds;
+            return (float)durationTime.TotalSeconds;
         }
     }
 
@@ -72,8 +70,7 @@ public class DateTimeUtils : MonoBehaviour
             minutes = "00" + ":";
         }
 
-        string formattedTime = day + hours + minutes + seconds;
-        return formattedTime;
+        return day + hours + minutes + seconds;
     }
 
     public void UpdateEnergy()
