@@ -987,8 +987,7 @@ public class GameManager : MonoBehaviour
 
     public void CallBack_LoadHpBoss(object param)
     {
-        float value = (float)param;
-        infoBoss.transform.GetChild(1).GetComponent<Image>().fillAmount = value;
+        infoBoss.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)param;
     }
 
     public void CallBack_NoAction()

@@ -293,8 +293,7 @@ public class TutorialManager : MonoBehaviour
 
     public void CallBack_EnemyDead(object param)
     {
-        GameObject tmp = (GameObject)param;
-        listEnemy.Remove(tmp);
+        listEnemy.Remove((GameObject)param);
     }
 
     public void InstanceHero()
@@ -379,8 +378,7 @@ public class TutorialManager : MonoBehaviour
 
     public void CallBack_LoadHpBoss(object param)
     {
-        float x = (float)param;
-        infoBoss.transform.GetChild(1).GetComponent<Image>().fillAmount = x;
+        infoBoss.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)param;
     }
     #endregion
 
