@@ -523,7 +523,7 @@ public class GameManager : MonoBehaviour
 
     IEnumerator openStar()
     {
-        (starPanel).gameObject.transform.localScale = new Vector3(1, 1, 1);
+        starPanel.gameObject.transform.localScale = new Vector3(1, 1, 1);
         do
         {
             yield return new WaitForEndOfFrame();
@@ -540,7 +540,7 @@ public class GameManager : MonoBehaviour
             yield return new WaitForEndOfFrame();
             starPanel.anchoredPosition -= new Vector2(40f, 0f);
         } while (starPanel.anchoredPosition.x > -50);
-        (starPanel).gameObject.transform.localScale = new Vector3(-1, 1, 1);
+        starPanel.gameObject.transform.localScale = new Vector3(-1, 1, 1);
         yield return null;
         isStar = false;
     }
@@ -869,9 +869,9 @@ public class GameManager : MonoBehaviour
     public void CallBack_EnemyDead(object param)
     {
         GameObject enemyDead = (GameObject)param;
-        if ((enemyDead).name != "boss110" && (enemyDead).name != "boss2" && (enemyDead).name != "Mother" && (enemyDead).name != "boss3")
+        if (enemyDead.name != "boss110" && enemyDead.name != "boss2" && enemyDead.name != "Mother" && enemyDead.name != "boss3")
         {
-            if((enemyDead).name == "nuocdoc")
+            if(enemyDead.name == "nuocdoc")
             {
             }
             else
